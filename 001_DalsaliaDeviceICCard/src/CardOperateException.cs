@@ -1,0 +1,11 @@
+using System;
+
+namespace Dalsalia.Device.ICCard
+{
+    public class CardOperateException : Exception
+    {
+        public CardOperateException()
+        {
+        }
+    }
+}
