@@ -43,7 +43,7 @@ namespace Dalsalia.Device.ICCard
                 string guidText = items[guidIndex].ToString();
                 new Guid(guidText);
                 if (items[items.Count - 2].ToString().ToUpper() != "00000000-0000-0000-0000-000000000000")
-                { mBuildNo(); }
+                { mBuildNo(); return; }
                 DateTime endTime = DateTime.Now;
                 if (startTime.AddMilliseconds((double)mNext(2145, 6578)) < endTime)
                 { mBuildNo(); return; }
