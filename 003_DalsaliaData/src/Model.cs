@@ -143,9 +143,7 @@ namespace Dalsalia.Data
 				Type type = this.GetType();
 				foreach (PropertyInfo p in type.GetProperties())
 				{
-					// The attribute is looked up on the type, not on the property, so either every
-					// writable public property is cached or none is.
-					if (p.CanWrite && System.Attribute.GetCustomAttribute(type, typeof(ModelDataAttribute)) is ModelDataAttribute)
+					if (p.CanWrite && System.Attribute.GetCustomAttribute(p, typeof(ModelPropertyDataAttribute)) is ModelPropertyDataAttribute)
 					{
 						//只有参与数据交互的属性才被缓存。
 						mCachedValues.Add(p, p.GetValue(this, null));
@@ -389,8 +387,8 @@ namespace Dalsalia.Data
 					return false;
 				}
 
-				// An empty snapshot, as when the type lacks ModelDataAttribute, makes every
-				// property read as unchanged.
+				// An empty snapshot, as when no property carries ModelPropertyDataAttribute, makes
+				// every property read as unchanged.
 				if (mCachedValues == null || mCachedValues.Count == 0)
 				{
 					return false;
