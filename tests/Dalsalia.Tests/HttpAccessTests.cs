@@ -23,7 +23,7 @@ namespace Dalsalia.Tests
             mUrl = "http://127.0.0.1:" + FreePort() + "/";
             mListener.Prefixes.Add(mUrl);
             mListener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            mListener.BeginGetContext(Serve, null);
         }
 
         internal static int FreePort()
@@ -35,23 +35,21 @@ namespace Dalsalia.Tests
             return port;
         }
 
-        private void Serve()
+        private void Serve(IAsyncResult ar)
         {
-            while (mListener.IsListening)
+            try
             {
-                try
-                {
-                    HttpListenerContext ctx = mListener.GetContext();
-                    string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    byte[] bts = Encoding.UTF8.GetBytes(ctx.Request.HttpMethod + "|" + ctx.Request.ContentType + "|" + ctx.Request.Headers["X-Test"] + "|" + body);
-                    ctx.Response.AddHeader("X-Echo", "yes");
-                    ctx.Response.ContentLength64 = bts.Length;
-                    ctx.Response.OutputStream.Write(bts, 0, bts.Length);
-                    ctx.Response.Close();
-                }
-                catch
-                {
-                }
+                HttpListenerContext ctx = mListener.EndGetContext(ar);
+                mListener.BeginGetContext(Serve, null);
+                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                byte[] bts = Encoding.UTF8.GetBytes(ctx.Request.HttpMethod + "|" + ctx.Request.ContentType + "|" + ctx.Request.Headers["X-Test"] + "|" + body);
+                ctx.Response.AddHeader("X-Echo", "yes");
+                ctx.Response.ContentLength64 = bts.Length;
+                ctx.Response.OutputStream.Write(bts, 0, bts.Length);
+                ctx.Response.Close();
+            }
+            catch
+            {
             }
         }
 
