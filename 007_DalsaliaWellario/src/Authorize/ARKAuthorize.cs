@@ -46,6 +46,7 @@ namespace Dalsalia.Wellario.Authorize
         public static void Init(string _clientId, string _uriSSO)
         {
             mClientId = _clientId;
+            mClientId4Base64 = null;
             if (!string.IsNullOrEmpty(mClientId))
             {
                 mClientId4Base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(ClientId));
@@ -159,7 +160,7 @@ namespace Dalsalia.Wellario.Authorize
                 }
                 if (string.IsNullOrEmpty(time))
                 {
-                    return new Result(ErrorType.RequestPars, "客户端授权", "参数time要求必传");
+                    return new Result(ErrorType.RequestPars, "刷新Token", "参数time要求必传");
                 }
 
                 IDictionary<string, string> dic = new Dictionary<string, string>();
@@ -205,7 +206,7 @@ namespace Dalsalia.Wellario.Authorize
             }
             catch (Exception Ex)
             {
-                return new Result(ErrorType.Data, "刷新Token", Ex.Message);
+                return new Result(ErrorType.Data, "Token认证", Ex.Message);
             }
         }
 
@@ -234,7 +235,7 @@ namespace Dalsalia.Wellario.Authorize
             }
             catch (Exception Ex)
             {
-                return new Result(ErrorType.Data, "刷新Token", Ex.Message);
+                return new Result(ErrorType.Data, "Token认证", Ex.Message);
             }
         }
 
