@@ -127,7 +127,8 @@ namespace Dalsalia.Net.WS
                 mRunningNetConnectIntervals_Cur = Convert.ToInt16(mClientConfig.Interval4ReConnect * 0.8);
 
                 // The socket client is created on the new thread inside mRunning, so mClient stays
-                // null until that thread runs. Stop and SendMessage return early before then.
+                // null until that thread runs. Stop before then only tells the loop to end at once;
+                // SendMessage before then caches the message for resend.
                 ThreadStart threadStart = new ThreadStart(mRunning);
 
                 mThread = new Thread(threadStart);
@@ -149,7 +150,7 @@ namespace Dalsalia.Net.WS
             try
             {
                 if (mThread == null) { return; }
-                if (mClient == null) { return; }
+                if (mClient == null) { mThreadIsSystemInformRunningToShop = true; return; }
 
                 // The logout is sent first so the server hears of it while the loop thread still
                 // owns a live connection.
@@ -504,14 +505,14 @@ namespace Dalsalia.Net.WS
             try
             {
                 if (this.mThreadIsSystemInformRunningToShop) { return; }
-                if (mClient == null) { return; }
+                if (mClientConfig == null) { return; }
 
 
                 // Sending runs on a pool thread so the caller never blocks on the socket. When
                 // several messages are queued this way, their order is not guaranteed.
                 ThreadPool.QueueUserWorkItem((s) =>
                 {
-                    if (mClient.IsConnected)
+                    if (mClient != null && mClient.IsConnected)
                     {
                         mSendMessageSync(msg, false);
                     }
