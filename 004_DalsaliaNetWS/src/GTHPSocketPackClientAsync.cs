@@ -127,8 +127,8 @@ namespace Dalsalia.Net.WS
                 mRunningNetConnectIntervals_Cur = Convert.ToInt16(mClientConfig.Interval4ReConnect * 0.8);
 
                 // The socket client is created on the new thread inside mRunning, so mClient stays
-                // null until that thread runs. Stop before then only tells the loop to end at once;
-                // SendMessage before then caches the message for resend.
+                // null until that thread runs. Stop returns early before then; SendMessage caches the
+                // message for resend.
                 ThreadStart threadStart = new ThreadStart(mRunning);
 
                 mThread = new Thread(threadStart);
@@ -150,7 +150,7 @@ namespace Dalsalia.Net.WS
             try
             {
                 if (mThread == null) { return; }
-                if (mClient == null) { mThreadIsSystemInformRunningToShop = true; return; }
+                if (mClient == null) { return; }
 
                 // The logout is sent first so the server hears of it while the loop thread still
                 // owns a live connection.

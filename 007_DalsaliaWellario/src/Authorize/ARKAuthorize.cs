@@ -160,7 +160,7 @@ namespace Dalsalia.Wellario.Authorize
                 }
                 if (string.IsNullOrEmpty(time))
                 {
-                    return new Result(ErrorType.RequestPars, "刷新Token", "参数time要求必传");
+                    return new Result(ErrorType.RequestPars, "客户端授权", "参数time要求必传");
                 }
 
                 IDictionary<string, string> dic = new Dictionary<string, string>();
@@ -206,7 +206,7 @@ namespace Dalsalia.Wellario.Authorize
             }
             catch (Exception Ex)
             {
-                return new Result(ErrorType.Data, "Token认证", Ex.Message);
+                return new Result(ErrorType.Data, "刷新Token", Ex.Message);
             }
         }
 
@@ -235,7 +235,7 @@ namespace Dalsalia.Wellario.Authorize
             }
             catch (Exception Ex)
             {
-                return new Result(ErrorType.Data, "Token认证", Ex.Message);
+                return new Result(ErrorType.Data, "刷新Token", Ex.Message);
             }
         }
 
