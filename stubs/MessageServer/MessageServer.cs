@@ -37,9 +37,8 @@ namespace MessageServerStub
             MessageServer server = new MessageServer(ushort.Parse(args[0]), args.Length > 1 ? ushort.Parse(args[1]) : (ushort)0);
             server.OnMessage += m => Console.WriteLine("{0} {1} -> {2}: {3}", m.MgsType, m.SendId, m.ReceiveId, m.Content);
             server.Start();
-            Console.WriteLine("Listening on 127.0.0.1:{0}; press Enter to stop.", args[0]);
-            Console.ReadLine();
-            server.Stop();
+            Console.WriteLine("Listening on 127.0.0.1:{0}; Ctrl+C stops it.", args[0]);
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
 
         public void Start()

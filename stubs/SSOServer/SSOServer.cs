@@ -45,9 +45,8 @@ namespace Dalsalia.Stubs.SSO
             }
             SSOServer server = new SSOServer(int.Parse(args[0]), args[1], args[2]);
             server.Start();
-            Console.WriteLine("SSO stand-in on http://127.0.0.1:{0}/ ; Enter stops it.", args[0]);
-            Console.ReadLine();
-            server.Stop();
+            Console.WriteLine("SSO stand-in on http://127.0.0.1:{0}/ ; Ctrl+C stops it.", args[0]);
+            Thread.Sleep(Timeout.Infinite);
         }
 
         public void Start()
