@@ -10,6 +10,10 @@ namespace Dalsalia.UI.WinForms4DXperience
         /// 分词组
         /// </summary>
         BandedGrid,
+        /// <summary>
+        /// 默认（未指定）
+        /// </summary>
+        Default,
     }
 
     /// <summary>
@@ -21,5 +25,9 @@ namespace Dalsalia.UI.WinForms4DXperience
         ForeColor,
         BackColor,
         StrongFont,
+        /// <summary>
+        /// 当下拉文本包含于条件时
+        /// </summary>
+        WhenTheComboxTextIsIN,
     }
 }

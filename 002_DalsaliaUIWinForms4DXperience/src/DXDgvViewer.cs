@@ -15,7 +15,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using Dalsalia.Database;
 using Convert = System.Convert;
 
 namespace Dalsalia.UI.WinForms4DXperience

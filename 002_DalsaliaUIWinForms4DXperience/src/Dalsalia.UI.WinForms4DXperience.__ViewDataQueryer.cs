@@ -2,11 +2,8 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using Dalsalia.Data;
-using Dalsalia.Data.Metas;
-using Dalsalia.Data.Members;
 using Dalsalia.Data.SQL;
 using DevExpress.XtraGrid.Columns;
-using Dalsalia.Data.Structure;
 
 namespace Dalsalia.UI.WinForms4DXperience
 {
