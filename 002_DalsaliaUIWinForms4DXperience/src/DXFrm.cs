@@ -142,9 +142,7 @@ namespace Dalsalia.UI.WinForms4DXperience
             get { return this.mIdKey2; }
             set
             {  this.mIdKey2 = value;
-                // Registration still depends on IdKey1, so setting only IdKey2 or IdKey3 leaves
-                // the window out of Find.
-                if (DesignMode == false && string.IsNullOrEmpty(this.mIdKey1) == false)
+                if (DesignMode == false && string.IsNullOrEmpty(this.mIdKey2) == false)
                 {
                     if (mFrms == null)
                     {
@@ -163,7 +161,7 @@ namespace Dalsalia.UI.WinForms4DXperience
         {
             get { return this.mIdKey3; }
             set { this.mIdKey3 = value;
-                if (DesignMode == false && string.IsNullOrEmpty(this.mIdKey1) == false)
+                if (DesignMode == false && string.IsNullOrEmpty(this.mIdKey3) == false)
                 {
                     if (mFrms == null)
                     {

@@ -1,0 +1,13 @@
+using System.Drawing;
+
+namespace Dalsalia.UI.WinForms4DXperience.Properties
+{
+    /// <summary>
+    /// 程序集资源（空白占位图，每次读取返回新图像）
+    /// </summary>
+    internal class Resources
+    {
+        internal static Bitmap MsgBoxIcon_Succeed { get { return new Bitmap(32, 32); } }
+        internal static Bitmap MsgBoxIcon_Warning { get { return new Bitmap(32, 32); } }
+    }
+}
