@@ -30,16 +30,26 @@ namespace Dalsalia.UI.WinForms4DXperience
         }
 
         /// <summary>
-        /// Only scaling, name and the default 100 × 21 size are set here.
+        /// Creates the CalcEdit docked to fill, then sets scaling, name and the default 100 × 21 size.
         /// </summary>
         private void InitializeComponent()
         {
+            this.mEdit = new DevExpress.XtraEditors.CalcEdit();
             this.SuspendLayout();
+            // 
+            // mEdit
+            // 
+            this.mEdit.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.mEdit.Location = new System.Drawing.Point(0, 0);
+            this.mEdit.Name = "mEdit";
+            this.mEdit.Size = new System.Drawing.Size(100, 21);
+            this.mEdit.TabIndex = 0;
             // 
             // DXNumeric
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 14F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.mEdit);
             this.Name = "DXNumeric";
             this.Size = new System.Drawing.Size(100, 21);
             this.ResumeLayout(false);
