@@ -510,9 +510,9 @@ namespace Dalsalia.UI.WinForms4DXperience
 
                     if (menuItem.Text.StartsWith("上移一行") && DataSourceAsArrayList != null)
                     {
-                        // Move up is disabled on the first row, on a negative handle, when fewer
-                        // than two rows exist, and also on the last list row.
-                        if (view.FocusedRowHandle < 1 || view.RowCount < 2 || view.FocusedRowHandle == DataSourceAsArrayList.Count - 1)
+                        // Move up is disabled on the first row, on a negative handle and when fewer
+                        // than two rows exist.
+                        if (view.FocusedRowHandle < 1 || view.RowCount < 2)
                         { menuItem.Enabled = false; }
                         else
                         { menuItem.Enabled = !this.ReadOnly; }
@@ -544,14 +544,13 @@ namespace Dalsalia.UI.WinForms4DXperience
                     {
                         menuItem.Enabled = false;
                     }
-
-                    // This notification is raised once for each menu item processed, not once per
-                    // opening.
-                    if (OnCmsOpenning != null)
-                    {
-                        OnCmsOpenning.Invoke(mCmsBase, EventArgs.Empty);
-                    }
                 }
+            }
+
+            // This notification is raised once per opening, after every menu item is processed.
+            if (OnCmsOpenning != null)
+            {
+                OnCmsOpenning.Invoke(mCmsBase, EventArgs.Empty);
             }
         }
         #endregion

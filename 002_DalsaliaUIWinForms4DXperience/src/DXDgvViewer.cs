@@ -413,11 +413,11 @@ namespace Dalsalia.UI.WinForms4DXperience
                     mCurSelectedValue = string.Empty;
 
                     // When no key column is set, the first column of the first non-empty table
-                    // becomes the key. It is taken from Caption, not ColumnName, and later tables
-                    // keep that choice, because the name is never cleared here.
+                    // becomes the key. It is taken from ColumnName, and later tables keep that
+                    // choice, because the name is never cleared here.
                     if (string.IsNullOrEmpty(KeyColumnName) && value != null && value.Columns.Count > 0)
                     {
-                        KeyColumnName = value.Columns[0].Caption;
+                        KeyColumnName = value.Columns[0].ColumnName;
                     }
 
                     if (value != null)
@@ -434,6 +434,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                             if (mColumns != null)
                             {
                                 int index = -1;
+                                IDictionary<GridColumn, GridColumn> unboundColumnsToAdd = new Dictionary<GridColumn, GridColumn>();
                                 foreach (GridColumn column in mColumns)
                                 {
                                     index++;
@@ -483,14 +484,28 @@ namespace Dalsalia.UI.WinForms4DXperience
                                         column.MaxWidth = mColumnsMaxWidth[column.FieldName];
                                     }
 
+                                    if (mColumnsMiniWidth.ContainsKey(column.FieldName))
+                                    {
+                                        column.MinWidth = mColumnsMiniWidth[column.FieldName];
+                                    }
+
+                                    if (mColumnsAlignment.ContainsKey(column.FieldName))
+                                    {
+                                        string alignment = mColumnsAlignment[column.FieldName].ToString();
+                                        column.AppearanceCell.TextOptions.HAlignment = alignment.EndsWith("Left") ? DevExpress.Utils.HorzAlignment.Near : (alignment.EndsWith("Center") ? DevExpress.Utils.HorzAlignment.Center : DevExpress.Utils.HorzAlignment.Far);
+                                        column.AppearanceCell.Options.UseTextOptions = true;
+                                    }
+
+                                    column.OptionsColumn.AllowSort = mAllColumnsSortable ? DevExpress.Utils.DefaultBoolean.True : DevExpress.Utils.DefaultBoolean.False;
+
                                     #endregion //"列宽度控制"
 
                                     #region "表达式列"
 
                                     // An unbound column is inserted only when it is named to
                                     // follow this column and is not yet present. The ColumnByName
-                                    // check stops a duplicate on rebind. Insertion happens only
-                                    // for the banded view.
+                                    // check stops a duplicate on rebind. It is added after the
+                                    // loop, right after this column in the visible order.
                                     foreach (var col in mUnboundColumns)
                                     {
                                         // Matching uses column.Name, not FieldName, so
@@ -498,20 +513,16 @@ namespace Dalsalia.UI.WinForms4DXperience
                                         // Name.
                                         if (col.DisplayAfterRealColumn == column.Name && mColumns.ColumnByName(col.Name) == null)
                                         {
-                                            if (mView4BandedGrid != null)
-                                            {
-                                                BandedGridColumn newCol = new BandedGridColumn();
-                                                newCol.Caption = col.Name;
-                                                newCol.Name = col.Name;
-                                                newCol.DisplayFormat.FormatString = col.DisplayFormatString;
-                                                newCol.DisplayFormat.FormatType = col.DisplayFormatType;
-                                                newCol.UnboundExpression = col.Expression;
-                                                newCol.UnboundType = col.ColumnType;
+                                            GridColumn newCol = mView4BandedGrid != null ? new BandedGridColumn() : new GridColumn();
+                                            newCol.Caption = col.Name;
+                                            newCol.Name = col.Name;
+                                            newCol.FieldName = col.Name;
+                                            newCol.DisplayFormat.FormatString = col.DisplayFormatString;
+                                            newCol.DisplayFormat.FormatType = col.DisplayFormatType;
+                                            newCol.UnboundExpression = col.Expression;
+                                            newCol.UnboundType = col.ColumnType;
 
-                                                // Inserting at the current index while mColumns is
-                                                // being enumerated changes the collection mid-loop.
-                                                mView4BandedGrid.Columns.Insert(index, newCol);
-                                            }
+                                            unboundColumnsToAdd.Add(column, newCol);
 
                                             break;
                                         }
@@ -581,6 +592,12 @@ namespace Dalsalia.UI.WinForms4DXperience
                                     }
 
                                     #endregion //"列格式化"
+                                }
+
+                                foreach (KeyValuePair<GridColumn, GridColumn> pair in unboundColumnsToAdd)
+                                {
+                                    mColumns.Add(pair.Value);
+                                    pair.Value.VisibleIndex = pair.Key.VisibleIndex + 1;
                                 }
 
                                 #region "自适应列（智适应）"
@@ -921,9 +938,6 @@ namespace Dalsalia.UI.WinForms4DXperience
             set
             {
                 mIsShowGroupPanel = value;
-                // The field is forced back to false right after being set, so the getter always
-                // returns false. The view itself still gets the value that was passed in.
-                mIsShowGroupPanel = false;
 
                 if (gridControl != null && !gridControl.IsDisposed)
                 {
@@ -1240,9 +1254,7 @@ namespace Dalsalia.UI.WinForms4DXperience
         {
             if (e.KeyCode == Keys.Enter)
             {
-                // Because && binds tighter than ||, the banded-view branch ignores
-                // IsOnUserStriking.
-                if (!IsOnUserStriking && mView4Grid != null && mView4Grid.FocusedRowHandle >= 0 || mView4BandedGrid != null && mView4BandedGrid.FocusedRowHandle >= 0)
+                if (!IsOnUserStriking && ((mView4Grid != null && mView4Grid.FocusedRowHandle >= 0) || (mView4BandedGrid != null && mView4BandedGrid.FocusedRowHandle >= 0)))
                 {
                     if (OnUserStrike != null)
                     {
@@ -2014,6 +2026,21 @@ namespace Dalsalia.UI.WinForms4DXperience
 
         public void PositionToRow(string columnHeaderText, object keyValue)
         {
+            // 定位到该列的值等于keyValue的第一行。
+            GridView view = mView4BandedGrid != null ? mView4BandedGrid : mView4Grid;
+            if (view == null || string.IsNullOrEmpty(columnHeaderText))
+            {
+                return;
+            }
+
+            for (int row = 0; row < view.DataRowCount; row++)
+            {
+                if (Convert.ToString(view.GetRowCellValue(row, columnHeaderText)) == Convert.ToString(keyValue))
+                {
+                    view.FocusedRowHandle = row;
+                    return;
+                }
+            }
         }
 
         /// <summary>

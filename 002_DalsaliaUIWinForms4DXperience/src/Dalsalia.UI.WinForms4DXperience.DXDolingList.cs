@@ -132,7 +132,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                     startIndex = 0;
                 }
 
-                for (Int32 i = 0; i < this.mDT.Rows.Count; i++)
+                for (Int32 i = startIndex; i < this.mDT.Rows.Count; i++)
                 {
                     if (this.mDT.Rows[i]["Proceed"] != null &&
                         this.mDT.Rows[i]["Proceed"] != System.DBNull.Value &&

@@ -147,12 +147,17 @@ namespace Dalsalia.UI.WinForms4DXperience.Data
             try
             {
                 mIsQueryWorking = true;
-                // With paging off or QueryALL, the stored conditions are used and the wc and oc
-                // arguments are ignored.
+                // With paging off the wc and oc arguments are used and stored; QueryALL reloads
+                // with the stored conditions and ignores the arguments.
                 if (!mIsEnablePaging ||
                     QueryAUTOStyles.QueryALL == states)
                 {
                     mCurPage = 1;
+                    if (QueryAUTOStyles.QueryALL != states)
+                    {
+                        mLastWhereCondition = wc;
+                        mLastOrderCondition = oc;
+                    }
                     return mDataQueryer.QueryModelView(mModelFullName, mLastWhereCondition, mLastOrderCondition, mPageSize, mCurPage, ref mTotalPage, ref mTotalRow, false);
                 }
 
