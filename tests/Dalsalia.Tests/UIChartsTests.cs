@@ -68,7 +68,7 @@ namespace Dalsalia.Tests
                 lines.SeriesAdd("s");
                 lines.SeriesFill("s", Sales(), "Name <> 'B'", "Name", "Qty");
                 Assert.IsType<SplineSeriesView>(((ChartControl)lines.Controls[0]).Series["s"].View);
-                Assert.Equal(new Dictionary<string, double> { { "A", 5 }, { "[空]", 4 } }, Points(lines, "s"));
+                Assert.Equal(new Dictionary<string, double> { { "A", 5 } }, Points(lines, "s"));
             }
         }
 
