@@ -1,9 +1,15 @@
 // A short example of each Dalsalia library, run as: Dalsalia.Example.exe <part> [arguments]
 using System;
 using System.Collections;
+using System.Data;
+using System.Drawing;
 using System.Globalization;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraBars.Localization;
+using DevExpress.XtraGrid.Localization;
+using DevExpress.XtraPivotGrid.Localization;
 using Dalsalia.China;
 using Dalsalia.Data;
 using Dalsalia.Data.Attributes;
@@ -16,6 +22,8 @@ using Dalsalia.Net.HttpAccess.Core;
 using Dalsalia.Net.HttpAccess.Enums;
 using Dalsalia.Net.WS;
 using Dalsalia.Net.WS.Socket.Client.Config;
+using Dalsalia.UI.WinForms4DXperience;
+using Dalsalia.UI.WinForms4DXperience.Localizer;
 using Dalsalia.Wellario.AES;
 using Dalsalia.Wellario.Authorize;
 using Dalsalia.Wellario.Token;
@@ -39,8 +47,7 @@ namespace Dalsalia.Example
             Console.OutputEncoding = new UTF8Encoding(false);
             switch (args.Length == 0 ? "" : args[0])
             {
-                // ---- ui: to be added with part 002 (Dalsalia.UI.WinForms4DXperience) ----
-                case "ui": Console.WriteLine("ui: not yet"); return 0;
+                case "ui": return Ui();
                 case "money" when args.Length == 2: return Money(args[1]);
                 case "http" when args.Length == 2: return Http(args[1]);
                 case "sso" when args.Length == 5: return Sso(args[1], args[2], args[3], args[4]);
@@ -48,6 +55,54 @@ namespace Dalsalia.Example
                 case "card": return Card();
                 case "data": return Data();
                 default: Console.WriteLine(Usage); return 2;
+            }
+        }
+
+        // 002: what a calling program sets at start, then a window of its own
+        static int Ui()
+        {
+            DXUIStyle.DrarorelRunTime = true;
+            DXUIStyle.LeonpiRunTime = true;
+            DevExpress.XtraEditors.Controls.Localizer.Active = new CHXtraEditorsLocalizer();
+            GridLocalizer.Active = new CHXtraGridLocalizer();
+            BarLocalizer.Active = new CHXtraBarsLocalizer();
+            PivotGridLocalizer.Active = new CHXtraPivotGridLocalizer();
+            Application.Run(new GoodsForm());
+            return 0;
+        }
+
+        public class GoodsForm : DXFrm
+        {
+            public GoodsForm()
+            {
+                Text = "Dalsalia";
+                Size = new Size(520, 360);
+                DataTable table = new DataTable();
+                table.Columns.Add("Id", typeof(int));
+                table.Columns.Add("名称", typeof(string));
+                table.Columns.Add("金额", typeof(decimal));
+                table.Rows.Add(1, "苹果", 12.5m);
+                table.Rows.Add(2, "香蕉", 8m);
+                table.Rows.Add(3, "橙子", 20.25m);
+                DXDgvViewer grid = new DXDgvViewer { Dock = DockStyle.Fill };
+                grid.AddColumnsHidden("Id");
+                grid.AddColumnsComputeSum("金额");
+                grid.DataSource = table;
+
+                DXTextEdit amount = new DXTextEdit { Width = 120, Text = "1234.56" };
+                DXLabTip tip = new DXLabTip { Width = 260 };
+                amount.TextChanged += delegate
+                {
+                    decimal value;
+                    tip.TipText = decimal.TryParse(amount.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? CNCurrenciesHelper.GetCNMoneyString(value) : "";
+                };
+                tip.TipText = CNCurrenciesHelper.GetCNMoneyString(1234.56m);
+                DXButton save = new DXButton { Text = "保存" };
+                save.Click += delegate { DXMsgSucceed.Show("已保存"); };
+                FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34 };
+                bottom.Controls.AddRange(new Control[] { amount, tip, save });
+                Controls.Add(grid);
+                Controls.Add(bottom);
             }
         }
 
