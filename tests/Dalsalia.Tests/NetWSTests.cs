@@ -6,8 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Xunit;
@@ -23,10 +21,7 @@ namespace Dalsalia.Tests
 
         public NetWSTests()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            mPort = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            mPort = (ushort)HttpAccessTests.FreePort();
             mServer = new MessageServer(mPort);
             mServer.Start();
         }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Dalsalia.GTDateTime;
@@ -25,7 +23,7 @@ namespace Dalsalia.Tests
 
         public WellarioTests()
         {
-            int port = FreePort();
+            int port = HttpAccessTests.FreePort();
             mUri = string.Format("http://127.0.0.1:{0}/", port);
             mServer = new SSOServer(port, Key, Vector);
             mServer.Start();
@@ -36,15 +34,6 @@ namespace Dalsalia.Tests
         public void Dispose()
         {
             mServer.Stop();
-        }
-
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
 
         static JObject Json(Result r)
@@ -123,7 +112,7 @@ namespace Dalsalia.Tests
         [Fact]
         public void ARKAuthorizeHelper_UnreachableServerIsDataFailure()
         {
-            ARKAuthorize.Init("1001", string.Format("http://127.0.0.1:{0}/", FreePort()));
+            ARKAuthorize.Init("1001", string.Format("http://127.0.0.1:{0}/", HttpAccessTests.FreePort()));
             Result r = new ARKAuthorizeHelper().Authorize4Client("all");
             Assert.False(r.Succeed);
             Assert.Equal(ErrorType.Data, r.ErrorType);
