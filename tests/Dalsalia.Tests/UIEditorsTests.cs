@@ -32,10 +32,12 @@ namespace Dalsalia.Tests
         private static void OnDialog(Action<Form> act)
         {
             Timer t = new Timer { Interval = 100 };
+            int seen = 0;
             t.Tick += delegate
             {
+                // Mono's dialogs fill their lists after they open: act once one has been up for a second.
                 Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
-                if (d == null) return;
+                if (d == null || ++seen < 10) return;
                 t.Dispose();
                 try { act(d); }
                 catch { d.Close(); }
