@@ -38,7 +38,7 @@ namespace MessageServerStub
             server.OnMessage += m => Console.WriteLine("{0} {1} -> {2}: {3}", m.MgsType, m.SendId, m.ReceiveId, m.Content);
             server.Start();
             Console.WriteLine("Listening on 127.0.0.1:{0}; Ctrl+C stops it.", args[0]);
-            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+            Thread.Sleep(Timeout.Infinite);
         }
 
         public void Start()
