@@ -94,19 +94,9 @@ namespace Dalsalia.China
                     }
                     else
                     {
-                        // With 11 or more digits a zero 万 keeps its unit only if a non-zero digit
-                        // follows; for example 100000000 is written 壹亿 and not 壹亿万.
-                        if (jest >= 11)
-                        {
-                            un = "";
-                            uw++;
-                        }
-                        else
-                        {
-                            un = "";
-                            ln = conx.Substring(j, 1);
-                            uw++;
-                        }
+                        un = "";
+                        ln = conx.Substring(j, 1);
+                        uw++;
                     }
                     if (j == (jest - 11) || j == (jest - 3))
                     {        //如果该位是亿位或元位，则必须写上  

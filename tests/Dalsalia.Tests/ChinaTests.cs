@@ -10,6 +10,7 @@ namespace Dalsalia.Tests
         [InlineData("100", "壹佰元整")]
         [InlineData("1001.5", "壹仟零壹元伍角整")]
         [InlineData("100000000", "壹亿元整")]
+        [InlineData("150000000", "壹亿伍仟万元整")]
         [InlineData("120030000.07", "壹亿贰仟零叁万元零柒分")]
         [InlineData("-5", "负伍元整")]
         [InlineData("0", "零元整")]
