@@ -29,15 +29,6 @@ namespace Dalsalia.UI.WinForms4DXperience
             Color.FromArgb(0, 102, 153), Color.FromArgb(51, 153, 204), Color.FromArgb(153, 204, 255), Color.FromArgb(230, 242, 255),
             Color.FromArgb(238, 238, 238), Color.FromArgb(250, 250, 235));
 
-        /// <summary>
-        /// 当前使用的配色方案
-        /// </summary>
-        public static DXUIPreItem PreItem
-        {
-            get { return mPreItem; }
-            set { mPreItem = value; }
-        }
-
         public static Color PreColor4DarkDarkDark { get { return mPreItem.Color4DarkDarkDark; } }
         public static Color PreColor4Light { get { return mPreItem.Color4Light; } }
         public static Color PreColor4ReadOnlyLight { get { return mPreItem.Color4ReadOnlyLight; } }

@@ -7,7 +7,7 @@ namespace DevExpress.Utils
 {
     public enum DefaultBoolean { Default, True, False }
 
-    public enum FormatType { None, Numeric, DateTime, Custom }
+    public enum FormatType { None, Numeric, DateTime }
 
     public enum HorzAlignment { Default, Near, Center, Far }
 

@@ -4,9 +4,9 @@ using System;
 
 namespace HPSocket
 {
-    public enum HandleResult { Ok = 0, Ignore = 1, Error = 2 }
+    public enum HandleResult { Ok = 0 }
 
-    public enum SocketOperation { Unknown = 0, Accept, Connect, Send, Receive, Close, TimedOut = 10060 }
+    public enum SocketOperation { Connect = 2, Receive = 4, Close = 5 }
 
     public delegate HandleResult ClientPrepareConnectEventHandler(IClient sender, IntPtr socket);
     public delegate HandleResult ClientConnectEventHandler(IClient sender);
@@ -17,7 +17,7 @@ namespace HPSocket
 
     public interface IClient : IDisposable
     {
-        /// <summary>false: Connect blocks until connected or failed; true: Connect returns at once.</summary>
+        /// <summary>Stored only: Connect always blocks until connected or failed, as with false, the value the project sets.</summary>
         bool Async { get; set; }
         bool IsConnected { get; }
         bool Connect(string address, ushort port);

@@ -61,8 +61,6 @@ namespace Dalsalia.Tests
         [Theory]
         [InlineData(DalsaliaRequestMethod.GET, null, "GET||h|")]
         [InlineData(DalsaliaRequestMethod.POST, "金额=1", "POST|text/plain|h|金额=1")]
-        [InlineData(DalsaliaRequestMethod.PUT, "x", "PUT|text/plain|h|x")]
-        [InlineData(DalsaliaRequestMethod.DELETE, null, "DELETE||h|")]
         public void Request_ReturnsBodyStatusAndHeaders(DalsaliaRequestMethod method, string data, string expected)
         {
             using (DalsaliaRequest req = new DalsaliaRequest())

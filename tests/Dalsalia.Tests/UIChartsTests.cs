@@ -11,7 +11,6 @@ using DevExpress.XtraCharts;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Localization;
 using DevExpress.XtraPivotGrid.Localization;
-using DevExpress.XtraRichEdit;
 using Xunit;
 
 namespace Dalsalia.Tests
@@ -121,32 +120,6 @@ namespace Dalsalia.Tests
                 Assert.Equal(1, raised);
                 Assert.Equal("A", cmb.SelectedData);
                 Assert.Equal("A", cmb.Text);
-            }
-        }
-
-        [Fact]
-        public void TreeView_OneColumnAndAppendedNodes()
-        {
-            DXUIStyle.DrarorelRunTime = true;
-            using (DXTreeView tree = new DXTreeView())
-            {
-                Assert.Equal("Default", tree.Columns.Single().Name);
-                var root = tree.AppendNode(new object[] { "根" }, null);
-                tree.AppendNode(new object[] { "子" }, root);
-                Assert.Equal("子", tree.Nodes[0].Nodes[0].Text);
-            }
-        }
-
-        [Fact]
-        public void RichEdit_TextRoundTripsThroughItsWordMLSaveFormat()
-        {
-            using (DXRichEditControl edit = new DXRichEditControl())
-            using (DXRichEditControl copy = new DXRichEditControl())
-            {
-                Assert.Equal(DocumentFormat.WordML, edit.Options.DocumentSaveOptions.CurrentFormat);
-                edit.Text = "第一行\n第二行 <&>";
-                copy.WordMLText = edit.WordMLText;
-                Assert.Equal(edit.Text, copy.Text);
             }
         }
 

@@ -205,26 +205,6 @@ namespace Dalsalia.Tests
             }
         }
 
-        [Fact]
-        public void PreItem_SuppliesTheStyleInForce()
-        {
-            DXUIPreItem before = DXUIStyle.PreItem;
-            DXUIPreItem item = new DXUIPreItem("k", Color.Navy, Color.Blue, Color.SkyBlue, Color.AliceBlue, Color.Gray, Color.Ivory);
-            try
-            {
-                DXUIStyle.PreItem = item;
-                Assert.Equal(Color.Navy, ((SolidBrush)DXUIStyle.PreBrush4DarkDarkDark).Color);
-                Assert.Equal(Color.Navy, DXUIStyle.PrePen4DarkDarkDark.Color);
-                Assert.Equal(Color.AliceBlue, DXUIStyle.PreColor4Light);
-                Assert.Equal(Color.Ivory, DXUIStyle.PreColor4ReadOnlyLight);
-                Assert.Equal(Color.SkyBlue, item.Pen4Dark.Color);
-            }
-            finally
-            {
-                DXUIStyle.PreItem = before;
-            }
-        }
-
         public class Sheet
         {
             [ReadOnly(false)] public string Code { get; set; }

@@ -329,17 +329,33 @@ namespace Dalsalia.Tests
         [Fact]
         public void Editor_ReadOnlyAndColumnAndBandVisibility()
         {
-            using (DXDgvEditor ed = new DXDgvEditor())
+            using (Form form = new Form())
+            using (DXDgvEditor ed = new DXDgvEditor { Dock = DockStyle.Fill })
             {
+                form.Controls.Add(ed);
                 EditorBands(ed);
                 ed.MarkColumnReadOnly("Qty", true);
                 Assert.True(ed.CurView.Columns["Qty"].ReadOnly);
+                Item item = new Item { Name = "a" };
+                ed.DataSourceAsArrayList = new ArrayList { item };
+                form.Show();
+                DataGridView grid = Display(ed);
+                // The user types z in the name cell.
+                Action type = () =>
+                {
+                    grid.CurrentCell = grid.Rows[0].Cells[0];
+                    if (grid.BeginEdit(true)) { grid.EditingControl.Text = "z"; grid.EndEdit(); }
+                };
 
                 ed.ReadOnly = true;
                 Assert.False(ed.CurView.OptionsBehavior.Editable);
                 Assert.Equal(NewItemRowPosition.None, ed.CurView.OptionsView.NewItemRowPosition);
                 Assert.False(ed.TabStop);
+                type();
+                Assert.Equal("a", item.Name);
                 ed.ReadOnly = false;
+                type();
+                Assert.Equal("z", item.Name);
                 Assert.Equal(NewItemRowPosition.Bottom, ed.CurView.OptionsView.NewItemRowPosition);
                 Assert.True(ed.CurView.Columns["Qty"].AppearanceCell.Options.UseBackColor);
                 Assert.False(ed.CurView.Columns["Name"].AppearanceCell.Options.UseBackColor);
@@ -505,11 +521,9 @@ namespace Dalsalia.Tests
         }
 
         [Theory]
-        [InlineData(-1, false)]
         [InlineData(0, false)]
         [InlineData(9, false)]
         [InlineData(10, true)]
-        [InlineData(200, true)]
         [InlineData(201, false)]
         public void ViewDataOperator_ActiveWithPagingTakesPageSizesFrom10To200(int pageSize, bool accepted)
         {

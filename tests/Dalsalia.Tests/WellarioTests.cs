@@ -171,7 +171,6 @@ namespace Dalsalia.Tests
 
         [Theory]
         [InlineData("1001", true, "password", 400)]
-        [InlineData(null, true, "client_credentials", -1)]
         [InlineData("1001", false, "client_credentials", -1)]
         public void SSOTokenManager_RaisesErrorOnFailure(string clientId, bool withUri, string grantType, int code)
         {

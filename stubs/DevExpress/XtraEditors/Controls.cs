@@ -8,15 +8,15 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { Default, NoBorder, Simple }
+    public enum BorderStyles { Default, NoBorder }
 
     public enum ButtonPredefines { Ellipsis, Combo, Glyph }
 
-    public enum PictureSizeMode { Clip, Stretch, Zoom, Squeeze }
+    public enum PictureSizeMode { Clip, Zoom, Squeeze }
 
-    public enum ShowDropDown { SingleClick, DoubleClick, Never }
+    public enum ShowDropDown { SingleClick, DoubleClick }
 
-    public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
+    public enum TextEditStyles { Standard, HideTextEditor }
 
     public enum StringId
     {
@@ -102,12 +102,7 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
 
-    public partial class ChangingEventArgs : CancelEventArgs
-    {
-        public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
-        public object OldValue { get; private set; }
-        public object NewValue { get; set; }
-    }
+    public partial class ChangingEventArgs : CancelEventArgs { }
     public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
 
     public partial class QueryDisplayTextEventArgs : EventArgs

@@ -48,10 +48,10 @@ namespace DevExpress.XtraEditors
             {
                 object old = EditValue;
                 if (Equals(old, value)) return;
-                ChangingEventArgs e = new ChangingEventArgs(old, value);
+                ChangingEventArgs e = new ChangingEventArgs();
                 mProperties.RaiseEditValueChanging(this, e);
                 if (e.Cancel) return;
-                mEditValue = e.NewValue;
+                mEditValue = value;
                 Text = FormatEditValue(mEditValue);
                 mValueText = Text;
                 OnEditValueChanged();

@@ -10,7 +10,7 @@ namespace DevExpress.XtraEditors
 
     public partial class StyleController : Component, IStyleController { }
 
-    public enum PopupFilterMode { Default, StartsWith, Contains }
+    public enum PopupFilterMode { Default, StartsWith }
 
     public partial class XtraForm : Form
     {

@@ -34,8 +34,7 @@ namespace DevExpress.XtraEditors.Registrator
     [AttributeUsage(AttributeTargets.Class)]
     public partial class UserRepositoryItemAttribute : Attribute
     {
-        public UserRepositoryItemAttribute(string registrationMethodName) { RegistrationMethodName = registrationMethodName; }
-        public string RegistrationMethodName { get; private set; }
+        public UserRepositoryItemAttribute(string registrationMethodName) { }
     }
 
     public partial class EditorClassInfo
@@ -43,16 +42,12 @@ namespace DevExpress.XtraEditors.Registrator
         public EditorClassInfo(string name, Type editorType, Type propertiesType, Type viewInfoType,
             Drawing.BaseEditPainter painter, bool designTimeVisible, Image image, Type accessibleType)
         {
-            Name = name; EditorType = editorType; PropertiesType = propertiesType;
         }
-        public string Name { get; private set; }
-        public Type EditorType { get; private set; }
-        public Type PropertiesType { get; private set; }
     }
 
     public partial class EditorClassInfoCollection : Collection<EditorClassInfo> { }
 
-    /// <summary>The editors known by name, so a grid can make the editor a repository item names.</summary>
+    /// <summary>The custom editors registered; nothing reads them here.</summary>
     public partial class EditorRegistrationInfo
     {
         private static readonly EditorRegistrationInfo mDefault = new EditorRegistrationInfo();

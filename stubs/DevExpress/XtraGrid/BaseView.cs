@@ -13,24 +13,13 @@ namespace DevExpress.XtraGrid.Views.Base
     public delegate void ColumnEventHandler(object sender, ColumnEventArgs e);
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
 
-    public partial class CellValueChangedEventArgs : EventArgs
-    {
-        public CellValueChangedEventArgs(int rowHandle, GridColumn column, object value) { RowHandle = rowHandle; Column = column; Value = value; }
-        public int RowHandle { get; private set; }
-        public GridColumn Column { get; private set; }
-        public object Value { get; private set; }
-    }
+    public partial class CellValueChangedEventArgs : EventArgs { }
 
-    public partial class ColumnEventArgs : EventArgs
-    {
-        public ColumnEventArgs(GridColumn column) { Column = column; }
-        public GridColumn Column { get; private set; }
-    }
+    public partial class ColumnEventArgs : EventArgs { }
 
     public partial class FocusedRowChangedEventArgs : EventArgs
     {
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
-        public int PrevFocusedRowHandle { get; private set; }
+        public FocusedRowChangedEventArgs(int focusedRowHandle) { FocusedRowHandle = focusedRowHandle; }
         public int FocusedRowHandle { get; private set; }
     }
 

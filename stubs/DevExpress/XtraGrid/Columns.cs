@@ -11,7 +11,7 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum AutoFilterCondition { Default, Like, Equals, Contains, BeginsWith }
+    public enum AutoFilterCondition { Default, Contains }
 
     public partial class OptionsColumn
     {
@@ -146,11 +146,7 @@ namespace DevExpress.XtraGrid.Columns
         {
             switch (UnboundType)
             {
-                case UnboundColumnType.Integer: return typeof(int);
                 case UnboundColumnType.Decimal: return typeof(decimal);
-                case UnboundColumnType.DateTime: return typeof(DateTime);
-                case UnboundColumnType.String: return typeof(string);
-                case UnboundColumnType.Boolean: return typeof(bool);
                 default: return typeof(object);
             }
         }
@@ -164,7 +160,6 @@ namespace DevExpress.XtraGrid.Columns
 
         internal GridColumnCollection(GridView view) { mView = view; }
 
-        public GridColumn this[int index] { get { return (GridColumn)List[index]; } }
         public GridColumn this[string fieldName] { get { return ColumnByFieldName(fieldName); } }
 
         public GridColumn Add(GridColumn column) { List.Add(column); return column; }

@@ -1,9 +1,11 @@
 // Stands in for part of the DevExpress WinForms suite (DevExpress.XtraGrid): the grid control, its summaries and
-// format conditions. The control keeps the data source and its views; a DataGridView inside shows the main view.
+// format conditions. The control keeps the data source and its views; a DataGridView inside shows the main view, with
+// a footer line under it for the column summaries.
 using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Data;
 using DevExpress.Utils;
@@ -14,7 +16,7 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace DevExpress.XtraGrid
 {
-    public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+    public enum FormatConditionEnum { None, Equal, Expression }
 
     public partial class GridControl : Control, ISupportInitialize
     {
@@ -28,11 +30,14 @@ namespace DevExpress.XtraGrid
         private readonly ViewRepositoryCollection mViewCollection = new ViewRepositoryCollection();
         private readonly RepositoryItemCollection mRepositoryItems = new RepositoryItemCollection();
         internal readonly GridDisplay Display;
+        internal readonly GridFooter Footer;
 
         public GridControl()
         {
             Display = new GridDisplay(this) { Dock = DockStyle.Fill };
+            Footer = new GridFooter(Display) { Dock = DockStyle.Bottom, Visible = false };
             Controls.Add(Display);
+            Controls.Add(Footer);
         }
 
         /// <summary>A DataTable, DataView or list; every assignment rebinds the main view.</summary>
@@ -86,13 +91,13 @@ namespace DevExpress.XtraGrid
         public IFormatProvider Format { get; set; }
         public SummaryItemType SummaryType { get; set; } = SummaryItemType.None;
 
-        /// <summary>Sum and Average as decimal, Count, Min and Max over the non-empty values; null for None.</summary>
+        /// <summary>Sum and Average as decimal over the non-empty values; null for None.</summary>
         public object SummaryValue
         {
             get
             {
                 GridView view = mColumn.View;
-                if (view == null) return null;
+                if (view == null || SummaryType == SummaryItemType.None) return null;
                 string field = string.IsNullOrEmpty(FieldName) ? mColumn.FieldName : FieldName;
                 ArrayList values = new ArrayList();
                 for (int row = 0; row < view.DataRowCount; row++)
@@ -102,23 +107,10 @@ namespace DevExpress.XtraGrid
                 }
 
                 decimal sum = 0;
-                if (SummaryType == SummaryItemType.Sum || SummaryType == SummaryItemType.Average)
-                {
-                    foreach (object value in values) sum += Convert.ToDecimal(value);
-                }
+                foreach (object value in values) sum += Convert.ToDecimal(value);
 
-                switch (SummaryType)
-                {
-                    case SummaryItemType.Sum: return sum;
-                    case SummaryItemType.Average: return values.Count == 0 ? (object)null : sum / values.Count;
-                    case SummaryItemType.Count: return values.Count;
-                    case SummaryItemType.Min:
-                    case SummaryItemType.Max:
-                        if (values.Count == 0) return null;
-                        values.Sort();
-                        return values[SummaryType == SummaryItemType.Min ? 0 : values.Count - 1];
-                    default: return null;
-                }
+                if (SummaryType == SummaryItemType.Sum) return sum;
+                return values.Count == 0 ? (object)null : sum / values.Count;
             }
         }
 
@@ -186,7 +178,6 @@ namespace DevExpress.XtraGrid
                     col.HeaderText = string.IsNullOrEmpty(column.Caption) ? column.FieldName : column.Caption;
                     col.Width = Math.Max(column.Width, 5);
                     col.SortMode = DataGridViewColumnSortMode.Programmatic;
-                    col.ReadOnly = column.ReadOnly || !column.OptionsColumn.AllowEdit || column.IsUnbound;
                     HorzAlignment align = column.AppearanceCell.TextOptions.HAlignment;
                     col.DefaultCellStyle.Alignment = align == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter
                         : align == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight : DataGridViewContentAlignment.MiddleLeft;
@@ -198,7 +189,6 @@ namespace DevExpress.XtraGrid
                 RowHeadersVisible = view.OptionsView.ShowIndicator;
                 if (view.IndicatorWidth > 4) RowHeadersWidth = view.IndicatorWidth;
                 MultiSelect = view.OptionsSelection.MultiSelect;
-                ReadOnly = !view.OptionsBehavior.Editable || view.OptionsBehavior.ReadOnly;
             }
             finally
             {
@@ -255,6 +245,16 @@ namespace DevExpress.XtraGrid
             GridColumn column = ColumnAt(e.ColumnIndex);
             if (view != null && column != null) e.Value = view.GetRowCellDisplayText(e.RowIndex, column);
             base.OnCellValueNeeded(e);
+        }
+
+        /// <summary>A cell edit begins only while the view and the column allow it, as they are set at that moment.</summary>
+        protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+        {
+            GridView view = View;
+            GridColumn column = ColumnAt(e.ColumnIndex);
+            e.Cancel = view == null || column == null || !view.OptionsBehavior.Editable || view.OptionsBehavior.ReadOnly
+                || column.ReadOnly || !column.OptionsColumn.AllowEdit || column.IsUnbound;
+            base.OnCellBeginEdit(e);
         }
 
         protected override void OnCellValuePushed(DataGridViewCellValueEventArgs e)
@@ -324,7 +324,7 @@ namespace DevExpress.XtraGrid
         protected override void OnCellClick(DataGridViewCellEventArgs e)
         {
             base.OnCellClick(e);
-            if (View != null && e.RowIndex >= 0) View.RaiseRowClick(new RowClickEventArgs(e.RowIndex));
+            if (View != null && e.RowIndex >= 0) View.RaiseRowClick(new RowClickEventArgs());
         }
 
         protected override void OnDoubleClick(EventArgs e)
@@ -351,6 +351,14 @@ namespace DevExpress.XtraGrid
             return base.ProcessDialogKey(keyData);
         }
 
+        /// <summary>Each repaint of the rows shows or hides the footer as the view says and redraws it.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            mOwner.Footer.Visible = View != null && View.OptionsView.ShowFooter;
+            mOwner.Footer.Invalidate();
+        }
+
         protected override void OnCellPainting(DataGridViewCellPaintingEventArgs e)
         {
             base.OnCellPainting(e);
@@ -361,6 +369,32 @@ namespace DevExpress.XtraGrid
             e.PaintBackground(e.ClipBounds, false);
             TextRenderer.DrawText(e.Graphics, args.Info.DisplayText, Font, e.CellBounds, ForeColor);
             e.Handled = true;
+        }
+    }
+
+    /// <summary>The footer line under the rows: each column's SummaryText under that column.</summary>
+    internal sealed class GridFooter : Control
+    {
+        private readonly GridDisplay mDisplay;
+
+        public GridFooter(GridDisplay display)
+        {
+            mDisplay = display;
+            Height = display.RowTemplate.Height;
+            DoubleBuffered = true;
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            foreach (DataGridViewColumn col in mDisplay.Columns)
+            {
+                GridColumn column = col.Tag as GridColumn;
+                if (column == null || column.SummaryItem.SummaryType == SummaryItemType.None || !col.Displayed) continue;
+                Rectangle bounds = mDisplay.GetColumnDisplayRectangle(col.Index, false);
+                TextRenderer.DrawText(e.Graphics, column.SummaryItem.SummaryText, Font, new Rectangle(bounds.X, 0, bounds.Width, Height), ForeColor,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Right | TextFormatFlags.EndEllipsis);
+            }
         }
     }
 }

@@ -17,18 +17,14 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
-    public enum GridMultiSelectMode { RowSelect, CellSelect }
-    public enum NewItemRowPosition { None, Top, Bottom }
+    public enum DrawFocusRectStyle { None, CellFocus, RowFocus }
+    public enum GridMultiSelectMode { RowSelect }
+    public enum NewItemRowPosition { None, Bottom }
 
     public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
     public delegate void RowIndicatorCustomDrawEventHandler(object sender, RowIndicatorCustomDrawEventArgs e);
 
-    public partial class RowClickEventArgs : EventArgs
-    {
-        public RowClickEventArgs(int rowHandle) { RowHandle = rowHandle; }
-        public int RowHandle { get; private set; }
-    }
+    public partial class RowClickEventArgs : EventArgs { }
 
     public partial class RowIndicatorCustomDrawEventArgs : EventArgs
     {
@@ -215,7 +211,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 property.SetValue(row, value);
             }
 
-            if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(rowHandle, mColumns.ColumnByFieldName(fieldName), value));
+            if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs());
             RefreshDisplay();
         }
 
@@ -319,7 +315,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         internal void OnColumnWidthChanged(GridColumn column)
         {
-            if (!mIsRestoring && ColumnWidthChanged != null) ColumnWidthChanged(this, new ColumnEventArgs(column));
+            if (!mIsRestoring && ColumnWidthChanged != null) ColumnWidthChanged(this, new ColumnEventArgs());
             RefreshDisplay();
         }
 
@@ -346,13 +342,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (rowHandle >= count) rowHandle = count > 0 ? count - 1 : GridControl.InvalidRowHandle;
             object row = GetRow(rowHandle);
             if (rowHandle == mFocusedRowHandle && row == mFocusedRow) return;
-            int prev = mFocusedRowHandle;
             mFocusedRowHandle = rowHandle;
             mFocusedRow = row;
             mSelected.Clear();
             if (rowHandle >= 0) mSelected.Add(rowHandle);
             if (GridControl != null && GridControl.MainView == this) GridControl.Display.SyncFocus();
-            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(prev, rowHandle));
+            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(rowHandle));
         }
 
         /// <summary>A new data source focuses its first row; rows that go away move the focus to the last one left.</summary>

@@ -13,7 +13,7 @@ namespace HPSocket.Tcp
         private volatile TcpClient mTcp;
 
         public uint SocketBufferSize { get; set; } = 4096;
-        public bool Async { get; set; } = true;
+        public bool Async { get; set; }
         public uint MaxPackSize { get; set; } = 0x40000;
         public ushort PackHeaderFlag { get; set; }
         public bool IsConnected { get { return mTcp != null; } }
@@ -28,13 +28,6 @@ namespace HPSocket.Tcp
         public bool Connect(string address, ushort port)
         {
             if (IsConnected) { return false; }
-            if (!Async) { return mConnect(address, port); }
-            ThreadPool.QueueUserWorkItem(s => mConnect(address, port));
-            return true;
-        }
-
-        private bool mConnect(string address, ushort port)
-        {
             TcpClient tcp = new TcpClient { ReceiveBufferSize = (int)SocketBufferSize, SendBufferSize = (int)SocketBufferSize };
             OnPrepareConnect?.Invoke(this, tcp.Client.Handle);
             try

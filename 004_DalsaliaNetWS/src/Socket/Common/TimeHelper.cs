@@ -13,7 +13,7 @@ namespace Dalsalia.Net.WS.Socket.Common
         /// </summary>
         public static long ConvertDateTime2Unix(DateTime time)
         {
-            return DateTimeHelper.GetTimestamp(time);
+            return DateTimeHelper.GetTimestamp(time.ToUniversalTime());
         }
     }
 }
