@@ -96,7 +96,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
 
         internal GridBandColumnCollection(GridBand band) { mBand = band; }
 
-
         /// <summary>Moves the column under this band.</summary>
         public BandedGridColumn Add(BandedGridColumn column)
         {
