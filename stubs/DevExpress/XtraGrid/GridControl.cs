@@ -99,18 +99,18 @@ namespace DevExpress.XtraGrid
                 GridView view = mColumn.View;
                 if (view == null || SummaryType == SummaryItemType.None) return null;
                 string field = string.IsNullOrEmpty(FieldName) ? mColumn.FieldName : FieldName;
-                ArrayList values = new ArrayList();
+                decimal sum = 0;
+                int count = 0;
                 for (int row = 0; row < view.DataRowCount; row++)
                 {
                     object value = view.GetRowCellValue(row, field);
-                    if (value != null && value != DBNull.Value) values.Add(value);
+                    if (value == null || value == DBNull.Value) continue;
+                    sum += Convert.ToDecimal(value);
+                    count++;
                 }
 
-                decimal sum = 0;
-                foreach (object value in values) sum += Convert.ToDecimal(value);
-
                 if (SummaryType == SummaryItemType.Sum) return sum;
-                return values.Count == 0 ? (object)null : sum / values.Count;
+                return count == 0 ? (object)null : sum / count;
             }
         }
 
