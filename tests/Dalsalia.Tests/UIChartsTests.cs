@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Dalsalia.UI.WinForms4DXperience;
 using Dalsalia.UI.WinForms4DXperience.Localizer;
@@ -31,11 +30,6 @@ namespace Dalsalia.Tests
             return ((ChartControl)chartHost.Controls[0]).Series[name].Points.ToDictionary(p => p.Argument, p => p.Values[0]);
         }
 
-        static void Raise(Control control, string method, object args)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new[] { args });
-        }
-
         [Fact]
         public void ChartBars_FillSumsPerArgumentAndForwardsSelection()
         {
@@ -54,7 +48,7 @@ namespace Dalsalia.Tests
 
                 object selected = null;
                 bars.OnChartObjectSelected += (s, e) => selected = e.Object;
-                Raise(bars.Controls[0], "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                UIGridTests.Raise(bars.Controls[0], "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
                 Assert.Same(((ChartControl)bars.Controls[0]).Series["s"], selected);
             }
         }
@@ -113,10 +107,10 @@ namespace Dalsalia.Tests
                 cmb.OnSelectedItemChanged += (s, e) => raised++;
                 cmb.MiniSelectedNodeLevel = 1;
                 tree.SelectedNode = tree.Nodes[0];
-                Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                UIGridTests.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Return));
                 Assert.Equal(0, raised);
                 cmb.MiniSelectedNodeLevel = -1;
-                Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                UIGridTests.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Return));
                 Assert.Equal(1, raised);
                 Assert.Equal("A", cmb.SelectedData);
                 Assert.Equal("A", cmb.Text);

@@ -84,7 +84,7 @@ namespace Dalsalia.Tests
         }
 
         // What the user's key press or double-click does on a control.
-        static void Raise(Control control, string method, EventArgs e)
+        internal static void Raise(Control control, string method, EventArgs e)
         {
             control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
         }
