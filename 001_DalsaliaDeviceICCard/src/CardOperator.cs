@@ -21,6 +21,7 @@ namespace Dalsalia.Device.ICCard
                     _mDevId = MWIC.usb_init();
                     if ((int)_mDevId <= 0)
                     {
+                        _mDevId = IntPtr.Zero;
                         return @"连接读卡器设备失败。
 
 1、请退出当前客户端程序。
@@ -80,7 +81,7 @@ namespace Dalsalia.Device.ICCard
             }
             catch (Exception ex)
             {
-                MWIC.Beep_Error(_mDevId); MWIC.rf_exit(_mDevId);
+                MWIC.Beep_Error(_mDevId); MWIC.rf_exit(_mDevId); _mDevId = IntPtr.Zero;
                 return "读卡时发生未知错误。\n" + Dalsalia.GTException.ExceptionHelper.GetRealException(ex).Message;
             }
         }
@@ -110,7 +111,10 @@ namespace Dalsalia.Device.ICCard
                 }
 
                 byte[] readDatas = new byte[16];
-                MWIC.rf_read(_mDevId, sectionIndex, readDatas);
+                if (MWIC.rf_read(_mDevId, sectionIndex, readDatas) != 0)
+                {//读失败
+                    throw new CardOperateException();
+                }
                 return readDatas;//成功返回数据
             }
             catch//别的错误
@@ -246,7 +250,7 @@ namespace Dalsalia.Device.ICCard
                 }
                 else
                 {
-                    unicodeBytes = Encoding.Unicode.GetBytes(data);
+                    Encoding.Unicode.GetBytes(data, 0, data.Length, unicodeBytes, 0);
                 }
                 return WriteValue(unicodeBytes, sectionIndex, isNeedAuthenticationValidate);
             }

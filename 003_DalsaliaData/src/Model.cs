@@ -255,10 +255,10 @@ namespace Dalsalia.Data
 					{
 						object pValue = pInfo.GetValue(this, null);
 						// Checking stops at the first failing property, so one call reports one
-						// error. Null fails even when IsAllowNull is true; only "" can pass as
-						// empty.
+						// error. Null passes only when IsAllowNull is true.
 						if (pValue == DBNull.Value || pValue == null)
 						{
+							if (PropertyDataA.IsAllowNull) { continue; }
 							return new Result(ErrorType.PROPERTY_NOTDBNULL, PropertyCommonA.ChinaName, string.Format("“{0}”的值为NULL。", PropertyCommonA.ChinaName));
 						}
 						

@@ -367,7 +367,7 @@ namespace Dalsalia.Net.WS
                                                         {
                                                             isCleared = true;
                                                         }
-                                                        else if (msg.Msg.QosLevel == QOSLevel.QOS_LEVEL_AT_LEAST_ONCE && msg.ResendCount > mClientConfig.MaxCount4ReSend)
+                                                        else if (msg.Msg.QosLevel == QOSLevel.QOS_LEVEL_AT_LEAST_ONCE && mClientConfig.MaxCount4ReSend > 0 && msg.ResendCount > mClientConfig.MaxCount4ReSend)
                                                         {
                                                             isCleared = true;
                                                         }
@@ -512,14 +512,21 @@ namespace Dalsalia.Net.WS
                 // several messages are queued this way, their order is not guaranteed.
                 ThreadPool.QueueUserWorkItem((s) =>
                 {
-                    if (mClient != null && mClient.IsConnected)
+                    try
                     {
-                        mSendMessageSync(msg, false);
+                        if (mClient != null && mClient.IsConnected)
+                        {
+                            mSendMessageSync(msg, false);
+                        }
+                        else
+                        {
+                            //如果无法发出消息，则加缓存【已发送消息后续不再处理回执消息】
+                            mAddOrUpdateReSendMsg(new ResendMsg(msg));
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        //如果无法发出消息，则加缓存【已发送消息后续不再处理回执消息】
-                        mAddOrUpdateReSendMsg(new ResendMsg(msg));
+                        mRecordException(ex, "SendMessage()");
                     }
                 });
             }
@@ -674,63 +681,70 @@ namespace Dalsalia.Net.WS
                 // order.
                 ThreadPool.QueueUserWorkItem((s) =>
                 {
-                    // Convert data to string
-                    String content = StringUtils.DecodeBase64(Encoding.UTF8.GetString(data));
-                    // Empty or undecodable payloads are dropped silently.
-                    if (String.IsNullOrEmpty(content))
-                    { return; }
-
-                    mDebugLog(String.Format("Client_OnReceive>data:{0}", content));
-
-                    MessageBase msg = MessageBase.Parse(content);
-                    if (msg == null)
+                    try
                     {
-                        return;
-                    }
+                        // Convert data to string
+                        String content = StringUtils.DecodeBase64(Encoding.UTF8.GetString(data));
+                        // Empty or undecodable payloads are dropped silently.
+                        if (String.IsNullOrEmpty(content))
+                        { return; }
 
-                    //服务器发来的回执
-                    if (msg.MgsType == MsgType.RECEIPT)
-                    {
-                        // A receipt ends tracking of the sent message whose id it names. An
-                        // unknown id is ignored.
-                        ReceiptMsg reMsg = JSON.Parse<ReceiptMsg>(content);
-                        if (reMsg != null)
+                        mDebugLog(String.Format("Client_OnReceive>data:{0}", content));
+
+                        MessageBase msg = MessageBase.Parse(content);
+                        if (msg == null)
                         {
-                            lock (mDic4MsgSendedSyncRoot)
+                            return;
+                        }
+
+                        //服务器发来的回执
+                        if (msg.MgsType == MsgType.RECEIPT)
+                        {
+                            // A receipt ends tracking of the sent message whose id it names. An
+                            // unknown id is ignored.
+                            ReceiptMsg reMsg = JSON.Parse<ReceiptMsg>(content);
+                            if (reMsg != null)
                             {
-                                if (mDic4MsgSended.ContainsKey(reMsg.ReceiptMsgId))
+                                lock (mDic4MsgSendedSyncRoot)
                                 {
-                                    mDic4MsgSended.Remove(reMsg.ReceiptMsgId);
+                                    if (mDic4MsgSended.ContainsKey(reMsg.ReceiptMsgId))
+                                    {
+                                        mDic4MsgSended.Remove(reMsg.ReceiptMsgId);
+                                    }
                                 }
                             }
                         }
-                    }
 
-                    if (msg.MgsType == MsgType.MSG)
-                    {
-                        // A receipt goes back to the original sender for QoS 1 and above before
-                        // the message is queued. It is sent even if no OnMsgArrival handler is
-                        // attached.
-                        if ((Int32)msg.QosLevel != 0)
+                        if (msg.MgsType == MsgType.MSG)
                         {
-                            //QOS>=1，发送回执(使用ClientMsg，生成回执)
-                            ClientMsg receivedClientMsg = JSON.Parse<ClientMsg>(content);
-                            mSendMessageSync(new ReceiptMsg(receivedClientMsg.SendId, mMsgClientSendId, receivedClientMsg.MsgId), false);
-                            mDebugLog(String.Format("GTHPSocketPackClientAsyncmClient_OnReceive>收到MSG并发回执:{0}", msg.ToJSON()));
-                        }
-
-                        //维护消息队列
-                        lock (mQueue4ReceivedMessagesSyncRoot)
-                        {
-                            // The flag is set under the queue lock, so the loop sees it no earlier
-                            // than the first enqueued message.
-                            if (!mClientHasReceivedMsg)
+                            // A receipt goes back to the original sender for QoS 1 and above before
+                            // the message is queued. It is sent even if no OnMsgArrival handler is
+                            // attached.
+                            if ((Int32)msg.QosLevel != 0)
                             {
-                                mClientHasReceivedMsg = true;
+                                //QOS>=1，发送回执(使用ClientMsg，生成回执)
+                                ClientMsg receivedClientMsg = JSON.Parse<ClientMsg>(content);
+                                mSendMessageSync(new ReceiptMsg(receivedClientMsg.SendId, mMsgClientSendId, receivedClientMsg.MsgId), false);
+                                mDebugLog(String.Format("GTHPSocketPackClientAsyncmClient_OnReceive>收到MSG并发回执:{0}", msg.ToJSON()));
                             }
-                            mQueue4ReceivedMessages.Enqueue(msg);
-                            mDebugLog(String.Format("GTHPSocketPackClientAsyncmClient_OnReceive>收到MSG类型消息:{0}", msg.ToJSON()));
+
+                            //维护消息队列
+                            lock (mQueue4ReceivedMessagesSyncRoot)
+                            {
+                                // The flag is set under the queue lock, so the loop sees it no earlier
+                                // than the first enqueued message.
+                                if (!mClientHasReceivedMsg)
+                                {
+                                    mClientHasReceivedMsg = true;
+                                }
+                                mQueue4ReceivedMessages.Enqueue(msg);
+                                mDebugLog(String.Format("GTHPSocketPackClientAsyncmClient_OnReceive>收到MSG类型消息:{0}", msg.ToJSON()));
+                            }
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        mRecordException(ex, "mClient_OnReceive()");
                     }
                 });
             }

@@ -10,7 +10,7 @@ namespace Dalsalia.China
         {
             string sign = string.Empty;
 
-            if (num < 0)
+            if (Math.Round(num, 2, MidpointRounding.AwayFromZero) < 0)
             {
                 sign = "负";
                 num = 0 - num;

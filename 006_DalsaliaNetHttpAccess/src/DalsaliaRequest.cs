@@ -155,10 +155,9 @@ namespace Dalsalia.Net.HttpAccess
 
 				using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
 				{
-					// The body is read only when the response declares a positive Content-Length;
-					// chunked responses or responses without a length report -1 and leave Data
-					// empty.
-					if(response.ContentLength > 0)
+					// The body is read unless the response declares a zero Content-Length; chunked
+					// responses or responses without a length report -1 and are read to the end.
+					if(response.ContentLength != 0)
 					{
 						byte[] bts = null;
 						using (Stream stream = response.GetResponseStream())
@@ -214,10 +213,11 @@ namespace Dalsalia.Net.HttpAccess
 			}
 			catch(WebException webEx)
 			{
+				if (webEx.Response != null) { webEx.Response.Close(); }
 				return new DalsaliaRequestResult
 				{
 					IsCompleted = false,
-					ErrorType = DalsaliaRequestErrorType.Exception,
+					ErrorType = webEx.Status == WebExceptionStatus.Timeout ? DalsaliaRequestErrorType.TimeOut : DalsaliaRequestErrorType.Exception,
 					ErrorMsg = "1：操作响应流之前已经调用Abort()。2：请求的超时期限到期。3：处理请求时出现错误。",
 					Ex = webEx,
 				};
@@ -388,7 +388,7 @@ namespace Dalsalia.Net.HttpAccess
 				AsyncBusiData aResult = ((AsyncResult4RequestStream)ar.AsyncState).AsyncState as AsyncBusiData;
 				try
 				{
-					// When there is no data, EndGetRequestStream is never called before
+					// When there is no data, the request stream is ended and closed empty before
 					// BeginGetResponse is started.
 					if(!string.IsNullOrEmpty(aResult.RequestDatas))
 					{
@@ -401,6 +401,10 @@ namespace Dalsalia.Net.HttpAccess
 							requestStream.Write(bts, 0, bts.Length);
 						}
 					}
+					else
+					{
+						aResult.Request.EndGetRequestStream(ar).Close();
+					}
 
 					//异步准备接收返回数据，并挂住返回数据接收完成后的 
 					aResult.Request.BeginGetResponse(AsyncRequestDataHandler, aResult);
@@ -409,14 +413,13 @@ namespace Dalsalia.Net.HttpAccess
 				{
 					if(aResult != null && aResult.BusiCallback != null)
 					{
-						// The error result passed to the callback does not carry BusiState, unlike
-						// the results built in AsyncRequestDataHandler.
 						aResult.BusiCallback(new DalsaliaRequestResult()
 						{
 							IsCompleted = false,
 							Ex = ex,
 							ErrorType = DalsaliaRequestErrorType.Exception,
-							ErrorMsg = "未知异常。详细信息参考Ex"
+							ErrorMsg = "未知异常。详细信息参考Ex",
+							BusiState = aResult.BusiState
 						});
 					}
 					else
@@ -446,7 +449,7 @@ namespace Dalsalia.Net.HttpAccess
 					using (HttpWebResponse response = aResult.Request.EndGetResponse(ar) as HttpWebResponse)
 					{
 						string responseContent = string.Empty;
-						if(response.ContentLength > 0)
+						if(response.ContentLength != 0)
 						{
 							byte[] bts = null;
 							//读取请求返回的信息 
@@ -517,7 +520,7 @@ namespace Dalsalia.Net.HttpAccess
 		#endregion
 		/// <summary>
 		/// Reads until length bytes arrive or the stream ends; a shorter stream returns only the
-		/// bytes received. For example, if length is 2500, the loop makes three reads of up to 1024
+		/// bytes received, and a negative length reads to the end. For example, if length is 2500, the loop makes three reads of up to 1024
 		/// bytes (1024, 1024, 452).
 		/// </summary>
 		private static byte[] ReadContent(Stream stream, long length)
@@ -526,7 +529,7 @@ namespace Dalsalia.Net.HttpAccess
 			{
 				byte[] buffer = new byte[1024];
 				long index = 0;
-				while (index < length)
+				while (length < 0 || index < length)
 				{
 					int IntRecv = stream.Read(buffer, 0, buffer.Length);
 					if (IntRecv == 0) break;

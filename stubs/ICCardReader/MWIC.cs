@@ -93,9 +93,9 @@ namespace Dalsalia.Device.ICCard
 
         public static int rf_write(IntPtr icdev, int adr, byte[] data)
         {
-            if (!mCanUse(icdev, adr) || adr == 0 || data == null) { return 1; }
+            if (!mCanUse(icdev, adr) || adr == 0 || data == null || data.Length < 16) { return 1; }
             byte[] block = new byte[16];
-            Array.Copy(data, block, Math.Min(16, data.Length));
+            Array.Copy(data, block, 16);
             mBlocks[adr] = block;
             return 0;
         }

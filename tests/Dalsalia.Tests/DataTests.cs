@@ -42,6 +42,13 @@ namespace Dalsalia.Tests
             public string Note { get; set; }
         }
 
+        public class Named : Model
+        {
+            [ModelPropertyCommon(ChinaName = "名称")]
+            [ModelPropertyData]
+            public string Name { get; set; }
+        }
+
         public class BadDefault : Model
         {
             public BadDefault() : base(true) { }
@@ -167,6 +174,12 @@ namespace Dalsalia.Tests
         }
 
         [Fact]
+        public void DataValidate_NullPassesWhereAllowed()
+        {
+            Assert.Same(Results.Succeed, new Named().DataValidate(null));
+        }
+
+        [Fact]
         public void DataInfoReport_ListsDataPropertiesAndCutsLongValues()
         {
             var g = new Goods(true) { Code = "ABCDEFGHIJKL", Note = "n" };
@@ -269,7 +282,9 @@ namespace Dalsalia.Tests
             int loads = Buffers.L.LoadCount(Buffers.Empty);
             Assert.Null(ModelBuffersManager.GetObject(Buffers.Empty, "A1"));
             Assert.Null(ModelBuffersManager.GetObjects(Buffers.Empty));
-            Assert.Equal(loads + 2, Buffers.L.LoadCount(Buffers.Empty));
+            Assert.Empty(ModelBuffersManager.GetObjects(Buffers.Empty, "Code", "A1"));
+            Assert.Empty(ModelBuffersManager.GetObjects(Buffers.Empty, "Code", "A1"));
+            Assert.Equal(loads + 4, Buffers.L.LoadCount(Buffers.Empty));
 
             Assert.Throws<Exception>(() => ModelBuffersManager.GetObject(Buffers.Custom, "A1"));
             Assert.Throws<Exception>(() => ModelBuffersManager.GetObjects(Buffers.Custom));

@@ -17,7 +17,7 @@ namespace Dalsalia.Tests
         private readonly HttpListener mListener = new HttpListener();
         private readonly string mUrl;
 
-        /// <summary>A listener on 127.0.0.1 that answers "METHOD|content type|X-Test header|body" with an X-Echo header.</summary>
+        /// <summary>A listener on 127.0.0.1 that answers "METHOD|content type|X-Test header|body" with an X-Echo header, chunked to a PUT.</summary>
         public HttpAccessTests()
         {
             mUrl = "http://127.0.0.1:" + FreePort() + "/";
@@ -44,7 +44,7 @@ namespace Dalsalia.Tests
                 string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 byte[] bts = Encoding.UTF8.GetBytes(ctx.Request.HttpMethod + "|" + ctx.Request.ContentType + "|" + ctx.Request.Headers["X-Test"] + "|" + body);
                 ctx.Response.AddHeader("X-Echo", "yes");
-                ctx.Response.ContentLength64 = bts.Length;
+                if (ctx.Request.HttpMethod != "PUT") { ctx.Response.ContentLength64 = bts.Length; }
                 ctx.Response.OutputStream.Write(bts, 0, bts.Length);
                 ctx.Response.Close();
             }
@@ -61,6 +61,7 @@ namespace Dalsalia.Tests
         [Theory]
         [InlineData(DalsaliaRequestMethod.GET, null, "GET||h|")]
         [InlineData(DalsaliaRequestMethod.POST, "金额=1", "POST|text/plain|h|金额=1")]
+        [InlineData(DalsaliaRequestMethod.PUT, "块", "PUT|text/plain|h|块")]
         public void Request_ReturnsBodyStatusAndHeaders(DalsaliaRequestMethod method, string data, string expected)
         {
             using (DalsaliaRequest req = new DalsaliaRequest())
@@ -88,6 +89,7 @@ namespace Dalsalia.Tests
         [Theory]
         [InlineData(DalsaliaRequestMethod.GET, null, "GET||h|")]
         [InlineData(DalsaliaRequestMethod.POST, "异步", "POST||h|异步")]
+        [InlineData(DalsaliaRequestMethod.PUT, null, "PUT||h|")]
         public void RequestAsync_DeliversResultWithBusiState(DalsaliaRequestMethod method, string data, string expected)
         {
             DalsaliaRequestResult rst = null;

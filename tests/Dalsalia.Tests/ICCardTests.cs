@@ -54,6 +54,7 @@ namespace Dalsalia.Tests
             Assert.True(CardOperator.WriteValue(trailer, 63, true));//卡上第15扇区换了密码
             Assert.Throws<CardOperateException>(() => CardOperator.WriteValue(new byte[16], 60, true));
             Assert.False(CardOperator.WriteValue(new byte[16], 60, false));
+            Assert.Throws<CardOperateException>(() => CardOperator.ReadValue(60, false));//未认证，读失败
         }
 
         [Fact]

@@ -404,7 +404,7 @@ namespace Dalsalia.Data.Buffers {
                 }
                 var list = GetObjects(modelFullName);
                 if (list == null) {
-                    list = new ArrayList();
+                    return lst;//加载失败时不缓存，下次重新加载
                 }
                 foreach (var item in list) {
                     if (filterMode == 0) {
