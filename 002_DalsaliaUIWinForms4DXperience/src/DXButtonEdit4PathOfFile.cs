@@ -79,8 +79,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
 		}
 
 		private void DXButtonEdit4PathOfFile_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e) {
-			// The dialog is never disposed here, so the empty Disposed handler does not run when
-			// the click ends.
+			// The dialog is disposed once it closes, which runs the empty Disposed handler.
 			OpenFileDialog objOFD = new OpenFileDialog();
 			// An empty or missing directory is skipped so the dialog keeps its own default folder.
 			if (!string.IsNullOrEmpty(mInitialDirectory)
@@ -95,6 +94,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
 			// The dialog result is ignored; EditValue changes only through FileOk, so Cancel
 			// leaves the text as it was.
 			objOFD.ShowDialog();
+			objOFD.Dispose();
 			this.Focus();
 		}
 

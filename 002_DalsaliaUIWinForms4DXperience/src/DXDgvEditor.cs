@@ -1280,7 +1280,7 @@ namespace Dalsalia.UI.WinForms4DXperience
             panel.Dock = DockStyle.Fill;
             panel.ParentDXPopupContainerControl = pcontrol;
             //Porperty.【推荐窗体大小】
-            if (panel.MinimumSize.Width == 0 || panel.Height == 0)
+            if (panel.MinimumSize.Width == 0 || panel.MinimumSize.Height == 0)
             {
                 pcontrol.MinimumSize = panel.Size;
             }
@@ -1871,6 +1871,10 @@ namespace Dalsalia.UI.WinForms4DXperience
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && DelayTimer != null)
+            {
+                DelayTimer.Dispose();
             }
             base.Dispose(disposing);
         }

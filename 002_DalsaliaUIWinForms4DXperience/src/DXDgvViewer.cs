@@ -2080,8 +2080,8 @@ namespace Dalsalia.UI.WinForms4DXperience
                 return;
             }
 
-            // The row handle is used as a DataTable row index, which matches only when the view is
-            // not sorted, filtered or grouped.
+            // The row handle is mapped to its data row, so a sorted or filtered view deletes the
+            // row the user sees.
             if (rowIndex >= mCurView.RowCount)
             {
                 return;
@@ -2093,7 +2093,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                 if (dtbl != null)
                 {
                     mCurView.BeginUpdate();
-                    dtbl.Rows.RemoveAt(rowIndex);
+                    dtbl.Rows.Remove(((GridView)mCurView).GetDataRow(rowIndex));
                     mCurView.EndUpdate();
                 }
             }

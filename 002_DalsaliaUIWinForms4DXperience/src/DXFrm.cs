@@ -451,12 +451,14 @@ namespace Dalsalia.UI.WinForms4DXperience
             }
             try
             {
-                Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\Galraria\\Wellario");
-                if (rk == null)
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\Galraria\\Wellario"))
                 {
-                    return;
+                    if (rk == null)
+                    {
+                        return;
+                    }
+                    rk.DeleteSubKeyTree("Wellario.Common.WinForms");
                 }
-                rk.DeleteSubKeyTree("Wellario.Common.WinForms");
                 XtraMessageBox.Show("操作成功。");
             }
             catch 
@@ -676,6 +678,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                     SuspendLayout();
                     int d = (this.Width - maxWidth) / 2;
                     this.Width = maxWidth;
+                    ResumeLayout();
                 }
             }
 

@@ -102,9 +102,11 @@ namespace Dalsalia.UI.WinForms4DXperience
         public static int Show(string title, string option1Text, string option2Text, string option3Text, int defaultOption)
         {
             DXMsgOptions f = new DXMsgOptions(title, option1Text, option2Text, option3Text, defaultOption);
+            DialogResult result = f.ShowDialog();
+            f.Dispose();
             // Closing the dialog any way other than the three buttons returns defaultOption
             // unchanged, so a default of 0 returns 0, not 3.
-            switch (f.ShowDialog())
+            switch (result)
             {
                 case DialogResult.OK:
                     return 1;

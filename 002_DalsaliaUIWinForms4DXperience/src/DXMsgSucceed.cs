@@ -68,6 +68,7 @@ namespace Dalsalia.UI.WinForms4DXperience
         {
             DXMsgSucceed f = new DXMsgSucceed(text);
             f.ShowDialog();
+            f.Dispose();
         }
 
         protected override void OnPaint(PaintEventArgs e)

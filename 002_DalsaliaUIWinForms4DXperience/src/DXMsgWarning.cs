@@ -53,6 +53,7 @@ namespace Dalsalia.UI.WinForms4DXperience
         {
             DXMsgWarning f = new DXMsgWarning(text);
             f.ShowDialog();
+            f.Dispose();
         }
 
         protected override void OnPaint(PaintEventArgs e)

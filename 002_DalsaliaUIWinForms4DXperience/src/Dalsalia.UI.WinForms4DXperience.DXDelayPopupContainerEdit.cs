@@ -23,7 +23,7 @@ namespace Dalsalia.UI.WinForms4DXperience
         private bool keysPressed = false;
 
         /// <summary>
-        /// Read only in the constructor, so a later change does not alter the timer interval.
+        /// The delay in ms; setting it also sets the timer interval.
         /// </summary>
         private int delayTime = 500;
         public int DelayTime
@@ -32,6 +32,7 @@ namespace Dalsalia.UI.WinForms4DXperience
             set
             {
                 this.delayTime = value;
+                this.DelayTimer.Interval = value;
             }
         }
 
@@ -146,6 +147,9 @@ namespace Dalsalia.UI.WinForms4DXperience
                     }
                     return;
                 }
+                // Typing starts a new countdown, so a flag left by an earlier Enter must not skip
+                // its first tick.
+                this.isEntered = false;
                 if (!this.DelayTimer.Enabled)
                 {
                     this.DelayTimer.Enabled = true;
@@ -187,6 +191,10 @@ namespace Dalsalia.UI.WinForms4DXperience
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                this.DelayTimer.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -321,7 +321,7 @@ namespace Dalsalia.UI.WinForms4DXperience
             this.colResult.Name = "colResult";
             this.colResult.OptionsColumn.AllowSize = false;
             this.colResult.OptionsColumn.FixedWidth = true;
-            this.colResult.UnboundType = DevExpress.Data.UnboundColumnType.Object;
+            this.colResult.UnboundType = DevExpress.Data.UnboundColumnType.Bound;
             this.colResult.Visible = true;
             this.colResult.VisibleIndex = 0;
             this.colResult.Width = 20;

@@ -29,6 +29,7 @@ namespace Dalsalia.UI.WinForms4DXperience
             {
                 graphics.FillPath(linearGradientBrush, roundCornerRectangle);
             }
+            roundCornerRectangle.Dispose();
         }
 
         public static GraphicsPath GetRoundCornerRectangle(Rectangle rectangle)
@@ -52,16 +53,16 @@ namespace Dalsalia.UI.WinForms4DXperience
         {
             var roundCornerRectangle = new GraphicsPath();
 
-            roundCornerRectangle.AddArc(0, cornerRadius, cornerRadius, cornerRadius, 270, 360);
-            roundCornerRectangle.AddLine(cornerRadius, 0, rectangleWidth - 2 * cornerRadius, 0);
+            roundCornerRectangle.AddArc(0, 0, 2 * cornerRadius, 2 * cornerRadius, 180, 90);
+            roundCornerRectangle.AddLine(cornerRadius, 0, rectangleWidth - cornerRadius, 0);
 
-            roundCornerRectangle.AddArc(rectangleWidth - cornerRadius, 0, cornerRadius, cornerRadius, 0, 90);
-            roundCornerRectangle.AddLine(rectangleWidth, cornerRadius, rectangleWidth, rectangleHeight - 2 * cornerRadius);
+            roundCornerRectangle.AddArc(rectangleWidth - 2 * cornerRadius, 0, 2 * cornerRadius, 2 * cornerRadius, 270, 90);
+            roundCornerRectangle.AddLine(rectangleWidth, cornerRadius, rectangleWidth, rectangleHeight - cornerRadius);
 
-            roundCornerRectangle.AddArc(rectangleWidth, rectangleHeight - 2 * cornerRadius, cornerRadius, cornerRadius, 90, 180);
+            roundCornerRectangle.AddArc(rectangleWidth - 2 * cornerRadius, rectangleHeight - 2 * cornerRadius, 2 * cornerRadius, 2 * cornerRadius, 0, 90);
             roundCornerRectangle.AddLine(rectangleWidth - cornerRadius, rectangleHeight, cornerRadius, rectangleHeight);
 
-            roundCornerRectangle.AddArc(cornerRadius, rectangleHeight, cornerRadius, cornerRadius, 180, 270);
+            roundCornerRectangle.AddArc(0, rectangleHeight - 2 * cornerRadius, 2 * cornerRadius, 2 * cornerRadius, 90, 90);
             roundCornerRectangle.AddLine(0, rectangleHeight - cornerRadius, 0, cornerRadius);
 
             return roundCornerRectangle;

@@ -267,12 +267,13 @@ namespace Dalsalia.Tests
         public void DelayPopupContainerEdit_RaisesTextChangedOnceAfterTheDelay()
         {
             TypingDelayEdit e = new TypingDelayEdit();
+            e.DelayTime = 2000;
             int raised = 0;
             e.TextChanged += delegate { raised++; };
             using (Show(e))
             {
                 foreach (char c in "abc") e.Type(c);
-                Assert.Equal(0, raised);
+                Assert.False(WaitFor(() => raised > 0, 1));
                 Assert.True(WaitFor(() => raised > 0, 10));
                 WaitFor(() => raised > 1, 1);
             }

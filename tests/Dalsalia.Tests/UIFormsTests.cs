@@ -123,6 +123,26 @@ namespace Dalsalia.Tests
             }
         }
 
+        [Fact]
+        public void Frm_KeepsLayingOutAfterKeepingItsAspectRatio()
+        {
+            DXUIStyle.ApplyFixedAspectRatio = true;
+            try
+            {
+                using (TestFrm frm = new TestFrm())
+                {
+                    Panel fill = new Panel { Dock = DockStyle.Fill };
+                    frm.Controls.Add(fill);
+                    // The user drags the window too wide: it snaps back to 4:3; then drags it taller.
+                    frm.Size = new Size(600, 300);
+                    frm.Height = 450;
+                    Assert.Equal(600, frm.Width);
+                    Assert.Equal(frm.ClientSize, fill.Size);
+                }
+            }
+            finally { DXUIStyle.ApplyFixedAspectRatio = false; }
+        }
+
         [Theory]
         [InlineData(1)]
         [InlineData(2)]
@@ -198,10 +218,7 @@ namespace Dalsalia.Tests
             }
             using (GraphicsPath path = DXDrawHelper.GetRoundCornerRectangle(new Rectangle(10, 10, 100, 40)))
             {
-                RectangleF bounds = path.GetBounds();
-                Assert.Equal(0, bounds.Left, 1);
-                Assert.Equal(0, bounds.Top, 1);
-                Assert.True(bounds.Right >= 100 && bounds.Bottom >= 40);
+                Assert.Equal(new RectangleF(0, 0, 100, 40), path.GetBounds());
             }
         }
 
@@ -233,8 +250,11 @@ namespace Dalsalia.Tests
         {
             Func<string, IntPtr> make = s => MBApi.wkeCreateStringW(s, s.Length);
             IntPtr title = make("页面标题"), url = make("http://127.0.0.1/a?b=1"), msg = make("注意"), def = make("默认"), result = make("");
+            IntPtr body = MB_Common.ByteToUtf8Ptr(new byte[] { 7, 0, 9 });
             try
             {
+                // A binary response body holds zero bytes: Len tells where it ends.
+                Assert.Equal(new byte[] { 7, 0, 9 }, new LoadUrlEndEventArgs(IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, body, 3).Data);
                 Assert.Equal("页面标题", new TitleChangeEventArgs(IntPtr.Zero, title).Title);
                 Assert.Equal("http://127.0.0.1/a?b=1", new UrlChangeEventArgs(IntPtr.Zero, url, IntPtr.Zero).URL);
                 Assert.Equal("注意", new AlertBoxEventArgs(IntPtr.Zero, msg).Msg);
@@ -246,6 +266,7 @@ namespace Dalsalia.Tests
             finally
             {
                 foreach (IntPtr p in new[] { title, url, msg, def, result }) MBApi.wkeDeleteString(p);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(body);
             }
         }
     }

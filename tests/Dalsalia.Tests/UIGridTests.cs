@@ -221,12 +221,14 @@ namespace Dalsalia.Tests
             {
                 DataTable t = Fruits();
                 v.DataSource = t;
-                v.PositionToRow(2);
+                // The user sorts by Id, highest first.
+                t.DefaultView.Sort = "Id DESC";
+                v.PositionToRow(3);
                 v.DeleteCurrentRow();
-                Assert.Equal(new[] { 1, 3 }, t.Rows.Cast<DataRow>().Select(r => (int)r["Id"]));
+                Assert.Equal(new[] { 1, 2 }, t.Rows.Cast<DataRow>().Select(r => (int)r["Id"]));
                 v.DeleteRow(5);
                 v.DeleteRow(0);
-                Assert.Equal("3", v.SelectedKeyValue);
+                Assert.Equal("1", v.SelectedKeyValue);
                 Assert.Single(v.DataRowsInView);
             }
         }

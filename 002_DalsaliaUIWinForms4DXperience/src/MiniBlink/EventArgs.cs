@@ -326,6 +326,7 @@ namespace Dalsalia.UI.WinForms4DXperience.MiniBlink
         public int Len
         {
             get;
+            private set;
         }
 
         public string URL
@@ -340,13 +341,20 @@ namespace Dalsalia.UI.WinForms4DXperience.MiniBlink
         {
             get
             {
-                return MB_Common.StructToBytes(m_buf);
+                if (m_buf == IntPtr.Zero)
+                {
+                    return null;
+                }
+                byte[] data = new byte[Len];
+                Marshal.Copy(m_buf, data, 0, Len);
+                return data;
             }
-            // The setter repoints m_buf at a new buffer built from the bytes rather than writing
-            // into the buffer given to the constructor.
+            // The setter repoints m_buf and Len at a new buffer built from the bytes rather than
+            // writing into the buffer given to the constructor.
             set
             {
                 m_buf = MB_Common.ByteToUtf8Ptr(value);
+                Len = value == null ? 0 : value.Length;
             }
         }
     }
@@ -481,15 +489,15 @@ namespace Dalsalia.UI.WinForms4DXperience.MiniBlink
                     // only when pointers are 4 bytes, that is, in a 32-bit process.
                     info.isHolded = Marshal.ReadInt32(this.m_info.willSendRequestInfo) != 0;
                     IntPtr tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 4);
-                    info.url = MB_Common.UTF8PtrToStr(MBApi.wkeGetStringW(tmpPtr));
+                    info.url = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
                     tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 8);
-                    info.newUrl = MB_Common.UTF8PtrToStr(MBApi.wkeGetStringW(tmpPtr));
+                    info.newUrl = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
                     info.resourceType = (wkeResourceType)Marshal.ReadInt32(this.m_info.willSendRequestInfo, 12);
                     info.httpResponseCode = Marshal.ReadInt32(this.m_info.willSendRequestInfo, 16);
                     tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 20);
-                    info.method = MB_Common.UTF8PtrToStr(MBApi.wkeGetStringW(tmpPtr));
+                    info.method = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
                     tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 24);
-                    info.referrer = MB_Common.UTF8PtrToStr(MBApi.wkeGetStringW(tmpPtr));
+                    info.referrer = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
                     info.headers = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 28);
                 }
                 return info;
