@@ -29,6 +29,10 @@ namespace Dalsalia.Stubs.SSO
         /// </summary>
         public int ExpiresIn = 7200;
 
+        /// <summary>以分块传输应答（不带Content-Length）
+        /// </summary>
+        public bool Chunked;
+
         public SSOServer(int port, string aesKey, string aesVector)
         {
             mAesKey = aesKey;
@@ -87,7 +91,8 @@ namespace Dalsalia.Stubs.SSO
                     : Deal(ctx.Request.Url.AbsolutePath.Trim('/'), clientId, Parse(AESHelper.AESDecrypt(body, mAesKey, mAesVector)));
                 byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer));
                 ctx.Response.ContentType = "application/json; charset=utf-8";
-                ctx.Response.ContentLength64 = bytes.Length;
+                if (Chunked) ctx.Response.SendChunked = true;
+                else ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();
             }

@@ -79,6 +79,7 @@ namespace Dalsalia.Tests
             Assert.Empty(TokenHelper.GetTokenPars(forged, Key, Vector));
             Assert.False(TokenHelper.IsValid(Token(-1, false), Key, Vector));
             Assert.False(TokenHelper.IsValid("", Key, Vector));
+            Assert.False(TokenHelper.CreateToken("1001", expires, "all", "client_credentials", "yt-1", false, Key.Substring(1), Vector).Succeed);
 
             TokenQueue.Add("1001", token, DateTime.UtcNow.AddMinutes(10), new TokenAnalysis { ClientId = "1001" });
             TokenQueue.Add("1001", forged, DateTime.UtcNow.AddMinutes(-1), null);
@@ -94,6 +95,7 @@ namespace Dalsalia.Tests
             string token = (string)data["access_token"];
             Assert.Equal("yt-1", TokenHelper.GetTokenPars(token, Key, Vector)["ytid"]);
             Assert.Equal(0, (int)Json(helper.RefreshToken("all", "client_credentials", (string)data["refresh_token"], DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")))["code"]);
+            mServer.Chunked = true; // a reply without Content-Length is read to its end
             Assert.Equal(0, (int)Json(helper.TokenAuth(token))["code"]);
             Assert.Equal(0, (int)Json(helper.TokenAuthTPA(token, "1001"))["code"]);
         }
@@ -128,6 +130,7 @@ namespace Dalsalia.Tests
         [Fact]
         public void ARKAuthorizeHelper_AsyncRequestCallsBackWithStateAndResponse()
         {
+            mServer.Chunked = true;
             AsyncResult4Callback got = null;
             ManualResetEvent done = new ManualResetEvent(false);
             new ARKAuthorizeHelper().Request(mUri + "oauth2/tokenauth/", "POST", AESHelper.AESEncrypt("Token=" + Token(10, false)),
@@ -138,6 +141,18 @@ namespace Dalsalia.Tests
             AsyncARKResult result = (AsyncARKResult)got.AsyncState;
             Assert.Equal("state-1", result.RequestBeforeState);
             Assert.Equal(0, (int)Json(result.ResponseState)["code"]);
+        }
+
+        [Fact]
+        public void ARKAuthorizeHelper_AsyncRequestToUnreachableServerCallsBackWithFailure()
+        {
+            AsyncResult4Callback got = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            new ARKAuthorizeHelper().Request(string.Format("http://127.0.0.1:{0}/", HttpAccessTests.FreePort()), "POST", "x", null,
+                ar => { got = (AsyncResult4Callback)ar; done.Set(); }, null);
+            Assert.True(done.WaitOne(10000));
+            Assert.False(got.IsCompleted);
+            Assert.IsType<System.Net.WebException>(got.Ex);
         }
 
         [Fact]

@@ -295,14 +295,6 @@ namespace Dalsalia.Wellario.Authorize
                 }
                
                 req.Method = methodType;
-                //请求数据
-                if (requestDatas.Length > 0)
-                {
-                    byte[] data2Bytes = Encoding.UTF8.GetBytes(requestDatas);
-                    System.IO.Stream outstream = req.GetRequestStream();
-                    outstream.Write(data2Bytes, 0, data2Bytes.Length);
-                    outstream.Close();
-                }
                 //请求头信息
                 if (dic4Headers != null && dic4Headers.Count > 0)
                 {
@@ -321,24 +313,25 @@ namespace Dalsalia.Wellario.Authorize
                         }
                     }
                 }
+                //请求数据
+                if (requestDatas.Length > 0)
+                {
+                    byte[] data2Bytes = Encoding.UTF8.GetBytes(requestDatas);
+                    System.IO.Stream outstream = req.GetRequestStream();
+                    outstream.Write(data2Bytes, 0, data2Bytes.Length);
+                    outstream.Close();
+                }
 
                 HttpWebResponse http = req.GetResponse() as HttpWebResponse;               
                 string result = string.Empty;
-                if (http.ContentLength > 0)
+                if (http.ContentLength != 0)
                 {
                     byte[] bret = null;
                     using (Stream stream = http.GetResponseStream())
                     {
-                        long slength = http.ContentLength;
-                        int sposition = 0;
-                        bret = new byte[slength + 1024];
-
-                        while (sposition < slength)
-                        {
-                            int readLength = stream.Read(bret, sposition, 1024);
-                            if (readLength == 0) break;
-                            sposition += readLength;
-                        }
+                        MemoryStream bodyStream = new MemoryStream();//长度未知（如分块传输）时同样读至流末尾
+                        stream.CopyTo(bodyStream);
+                        bret = bodyStream.ToArray();
                     }
 
                     if (bret != null)
@@ -465,13 +458,17 @@ namespace Dalsalia.Wellario.Authorize
                         myStream.Write(postBytes, 0, postBytes.Length);                        
                     }
                 }
+                else
+                {
+                    busiData.Request.EndGetRequestStream(ar).Close();
+                }
 
                 //异步获取响应内容
                 busiData.Request.BeginGetResponse(new AsyncCallback(AsyncRequestDataHandler), busiData);
             }
             catch (Exception Ex)
             {
-                throw Ex;
+                ((AsyncBusiData)((AsyncResult4RequestStream)ar.AsyncState).AsyncState).BusiCallback(new AsyncResult4Callback() { IsCompleted = false, Ex = Ex });
             }
         }
 
@@ -483,6 +480,7 @@ namespace Dalsalia.Wellario.Authorize
             try
             {
                 AsyncBusiData busiData = (AsyncBusiData)ar.AsyncState;
+                bool isCalledBack = false;//回调方法只调用一次，其自身抛出的异常不再以失败结果重复回调
 
                 try
                 {
@@ -491,21 +489,14 @@ namespace Dalsalia.Wellario.Authorize
                     using (HttpWebResponse httpResponse = busiData.Request.EndGetResponse(ar) as HttpWebResponse)
                     {
                         string result = string.Empty;
-                        if (httpResponse.ContentLength > 0)
+                        if (httpResponse.ContentLength != 0)
                         {
                             byte[] bret = null;
                             using (Stream stream = httpResponse.GetResponseStream())
                             {
-                                long slength = httpResponse.ContentLength;
-                                int sposition = 0;
-                                bret = new byte[slength + 1024];
-
-                                while (sposition < slength)
-                                {
-                                    int readLength = stream.Read(bret, sposition, 1024);
-                                    if (readLength == 0) break;
-                                    sposition += readLength;
-                                }
+                                MemoryStream bodyStream = new MemoryStream();//长度未知（如分块传输）时同样读至流末尾
+                                stream.CopyTo(bodyStream);
+                                bret = bodyStream.ToArray();
                             }
 
                             if (bret != null)
@@ -541,11 +532,13 @@ namespace Dalsalia.Wellario.Authorize
                             AsyncState = ar4Result
                         };
 
+                        isCalledBack = true;
                         busiData.BusiCallback(ar4Callback);
                     }
                 }
                 catch (NullReferenceException Ex)
                 {
+                    if (isCalledBack) return;
                     AsyncResult4Callback ar4Callback = new AsyncResult4Callback()
                     {
                         IsCompleted = false,
@@ -556,6 +549,7 @@ namespace Dalsalia.Wellario.Authorize
                 }
                 catch (Exception Ex)
                 {
+                    if (isCalledBack) return;
                     AsyncResult4Callback ar4Callback = new AsyncResult4Callback()
                     {
                         IsCompleted = false,

@@ -70,7 +70,7 @@ namespace Dalsalia.Wellario.Token
                     this.mApplyToken();
                 }
 
-                return this.mSSOToken;
+                return this.mToken_Expires > DateTime.Now ? this.mSSOToken : string.Empty;//申请或刷新失败时不返回已过期的Token
             }        
         }
 

@@ -32,7 +32,12 @@ namespace Dalsalia.Wellario.Token
                 }
                 dic.Add("md5", CreateMD5String(dic));
 
-                return new Result(CreateAESString(dic, aesKey, aesVctor));
+                string token = CreateAESString(dic, aesKey, aesVctor);
+                if (string.IsNullOrEmpty(token))
+                {
+                    return new Result(ErrorType.Data, "创建Token", "Token加密失败。");
+                }
+                return new Result(token);
             }
             catch (Exception Ex)
             {
@@ -256,7 +261,7 @@ namespace Dalsalia.Wellario.Token
     /// </summary>
     public class TokenQueue
     {
-        static Hashtable mTokens = new Hashtable();
+        static Hashtable mTokens = Hashtable.Synchronized(new Hashtable());
         static DateTime mLastCheckTokenTime = DateTime.Now;
 
         /// <summary>判断Token有效性
@@ -317,11 +322,14 @@ namespace Dalsalia.Wellario.Token
                 {
                     mLastCheckTokenTime = DateTime.Now;
                     ArrayList tokenShouldDelete = new ArrayList();
-                    foreach (string _key in mTokens.Keys)
+                    lock (mTokens.SyncRoot)//枚举期间不允许其他线程写入
                     {
-                        if (((TokenQueueItem)mTokens[_key]).Expires <= DateTime.UtcNow)
+                        foreach (string _key in mTokens.Keys)
                         {
-                            tokenShouldDelete.Add(_key);
+                            if (((TokenQueueItem)mTokens[_key]).Expires <= DateTime.UtcNow)
+                            {
+                                tokenShouldDelete.Add(_key);
+                            }
                         }
                     }
 
