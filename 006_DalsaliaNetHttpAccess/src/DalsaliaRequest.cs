@@ -444,6 +444,7 @@ namespace Dalsalia.Net.HttpAccess
 			try
 			{
 				AsyncBusiData aResult = ar.AsyncState as AsyncBusiData;
+				bool isCalledBack = false;//回调方法只调用一次，其自身抛出的异常不再以失败结果重复回调
 				try
 				{
 					using (HttpWebResponse response = aResult.Request.EndGetResponse(ar) as HttpWebResponse)
@@ -486,11 +487,13 @@ namespace Dalsalia.Net.HttpAccess
 						};
 
 						//调用回调方法，触发后续响应事件
+						isCalledBack = true;
 						aResult.BusiCallback(oldResult);
 					}
 				}
 				catch (System.NullReferenceException ex)
 				{
+					if (isCalledBack) return;
 					aResult.BusiCallback(new DalsaliaRequestResult
 					{
 						IsCompleted = false,
@@ -502,6 +505,7 @@ namespace Dalsalia.Net.HttpAccess
 				}
 				catch(System.Exception ex)
 				{
+					if (isCalledBack) return;
 					aResult.BusiCallback(new DalsaliaRequestResult
 					{
 						IsCompleted = false,
