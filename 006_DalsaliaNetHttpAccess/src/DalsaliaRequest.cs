@@ -524,8 +524,8 @@ namespace Dalsalia.Net.HttpAccess
 		#endregion
 		/// <summary>
 		/// Reads until length bytes arrive or the stream ends; a shorter stream returns only the
-		/// bytes received, and a negative length reads to the end. For example, if length is 2500, the loop makes three reads of up to 1024
-		/// bytes (1024, 1024, 452).
+		/// bytes received, and a negative length reads to the end. For example, if length is 2500,
+		/// the loop makes three reads of up to 1024 bytes (1024, 1024, 452).
 		/// </summary>
 		private static byte[] ReadContent(Stream stream, long length)
 		{
