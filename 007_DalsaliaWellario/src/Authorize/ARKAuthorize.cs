@@ -444,10 +444,9 @@ namespace Dalsalia.Wellario.Authorize
         /// <param name="ar"></param>
         private static void AsyncWriteRequestStream(IAsyncResult ar)
         {
+            AsyncBusiData busiData = (AsyncBusiData)((AsyncResult4RequestStream)ar.AsyncState).AsyncState;
             try
             {
-                AsyncBusiData busiData = (AsyncBusiData)((AsyncResult4RequestStream)ar.AsyncState).AsyncState;
-
                 //将请求信息写入请求流                
                 if (busiData.RequestDatas.Length > 0)
                 {
@@ -468,7 +467,7 @@ namespace Dalsalia.Wellario.Authorize
             }
             catch (Exception Ex)
             {
-                ((AsyncBusiData)((AsyncResult4RequestStream)ar.AsyncState).AsyncState).BusiCallback(new AsyncResult4Callback() { IsCompleted = false, Ex = Ex });
+                busiData.BusiCallback(new AsyncResult4Callback() { IsCompleted = false, Ex = Ex });
             }
         }
 
