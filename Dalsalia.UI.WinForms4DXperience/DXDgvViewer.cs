@@ -461,16 +461,16 @@ namespace Dalsalia.UI.WinForms4DXperience
 
                                     if (mColumnsPicture.Contains(column.FieldName))
                                     {
-                                        RepositoryItemPictureEdit ddd = new DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit();
-                                        ddd.SizeMode = DevExpress.XtraEditors.Controls.PictureSizeMode.Squeeze;
-                                        ddd.NullText = "暂无图像";
-                                        column.ColumnEdit = ddd;
+                                        RepositoryItemPictureEdit pictureEdit = new DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit();
+                                        pictureEdit.SizeMode = DevExpress.XtraEditors.Controls.PictureSizeMode.Squeeze;
+                                        pictureEdit.NullText = "暂无图像";
+                                        column.ColumnEdit = pictureEdit;
                                         // A picture width both sets the editor's best-fit width
                                         // and caps the column. A max width set through
                                         // AddColumnsMaxWidth is applied next and wins.
                                         if (mDic4ColumnsPictureWidth.ContainsKey(column.FieldName))
                                         {
-                                            ddd.BestFitWidth = mDic4ColumnsPictureWidth[column.FieldName];
+                                            pictureEdit.BestFitWidth = mDic4ColumnsPictureWidth[column.FieldName];
                                             column.MaxWidth = mDic4ColumnsPictureWidth[column.FieldName];
                                         }
                                     }
@@ -1956,27 +1956,27 @@ namespace Dalsalia.UI.WinForms4DXperience
                 return default(T);
             }
 
-            object theObject = null;
+            object cellValue = null;
 
             if (mView4BandedGrid != null)
             {
-                theObject = mView4BandedGrid.GetRowCellValue(rowIndex, columnName);
+                cellValue = mView4BandedGrid.GetRowCellValue(rowIndex, columnName);
             }
             else if (mView4Grid != null)
             {
-                theObject = mView4Grid.GetRowCellValue(rowIndex, columnName);
+                cellValue = mView4Grid.GetRowCellValue(rowIndex, columnName);
             }
 
             // A DBNull value, or a value that cannot be cast to T by unboxing, gives default(T).
             // An int column read as long therefore yields 0, not the value.
-            if (theObject == DBNull.Value)
+            if (cellValue == DBNull.Value)
             {
                 return default(T);
             }
 
             try
             {
-                return (T)theObject;
+                return (T)cellValue;
             }
             catch (InvalidCastException)
             {
