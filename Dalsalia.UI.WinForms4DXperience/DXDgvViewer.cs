@@ -433,12 +433,9 @@ namespace Dalsalia.UI.WinForms4DXperience
 
                             if (mColumns != null)
                             {
-                                int index = -1;
                                 IDictionary<GridColumn, GridColumn> unboundColumnsToAdd = new Dictionary<GridColumn, GridColumn>();
                                 foreach (GridColumn column in mColumns)
                                 {
-                                    index++;
-
                                     #region "隐藏列及不允许显示"
 
                                     // A hidden column is also removed from the customization form
