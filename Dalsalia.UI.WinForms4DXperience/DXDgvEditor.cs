@@ -573,7 +573,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                 {
                     if (DataSourceAsArrayList != null)
                     {
-                        ArrayList list = (ArrayList)(this.DataSourceAsArrayList);
+                        ArrayList list = this.DataSourceAsArrayList;
                         // A negative handle here means the new-item row took focus. Subscribers
                         // are expected to append an item, and focus then moves to the last list
                         // element, which is that new item.
@@ -595,7 +595,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                     }
                     else if (DataSourceAsDataTable != null)
                     {
-                        DataTable dt = (DataTable)(DataSourceAsDataTable);
+                        DataTable dt = DataSourceAsDataTable;
                         if (e.FocusedRowHandle < 0)
                         {
                             view.BeginUpdate();
