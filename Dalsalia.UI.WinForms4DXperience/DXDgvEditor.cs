@@ -1354,8 +1354,8 @@ namespace Dalsalia.UI.WinForms4DXperience
                 {
                     // The popup panel is expected to be the first child of the popup control, as
                     // added in Init_02_AddColumn_Popup.
-                    DXPopupContainerPanel res = editor.Properties.PopupControl.Controls[0] as DXPopupContainerPanel;
-                    e.Value = res.QueryResultValue(e.Value);
+                    DXPopupContainerPanel panel = editor.Properties.PopupControl.Controls[0] as DXPopupContainerPanel;
+                    e.Value = panel.QueryResultValue(e.Value);
                 }
             }
             catch (Exception exx) { }
@@ -1368,8 +1368,8 @@ namespace Dalsalia.UI.WinForms4DXperience
                 RepositoryItemDXPopupContainerEdit editor = sender as RepositoryItemDXPopupContainerEdit;
                 if (editor != null)
                 {
-                    DXPopupContainerPanel res = editor.Properties.PopupControl.Controls[0] as DXPopupContainerPanel;
-                    e.Cancel = res.QueryCloseUp(editor.OwnerEdit.EditValue);
+                    DXPopupContainerPanel panel = editor.Properties.PopupControl.Controls[0] as DXPopupContainerPanel;
+                    e.Cancel = panel.QueryCloseUp(editor.OwnerEdit.EditValue);
                 }
             }
             catch (Exception exx) { }
@@ -1382,10 +1382,10 @@ namespace Dalsalia.UI.WinForms4DXperience
                 DXPopupContainerEdit editor = sender as DXPopupContainerEdit;
                 if (editor != null)
                 {
-                    DXPopupContainerPanel res = editor.Properties.PopupControl.Controls[0] as DXPopupContainerPanel;
+                    DXPopupContainerPanel panel = editor.Properties.PopupControl.Controls[0] as DXPopupContainerPanel;
                     // The popup is cancelled whenever the panel's QueryPopUp returns true; the
                     // value passed is the grid's focused cell value.
-                    e.Cancel = res.QueryPopUp(view.FocusedValue, editor.Properties.TextEditStyle);
+                    e.Cancel = panel.QueryPopUp(view.FocusedValue, editor.Properties.TextEditStyle);
                 }
             }
             catch (Exception exx) { }
@@ -1515,7 +1515,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                     // index FocusedRowHandle + 1 holds the item that moved down, so InnerOrder is
                     // raised on the first and lowered on the second to follow the new positions.
                     object o1 = DataSourceAsArrayList[view.FocusedRowHandle];
-                    object o02 = DataSourceAsArrayList[view.FocusedRowHandle + 1];
+                    object o2 = DataSourceAsArrayList[view.FocusedRowHandle + 1];
 
                     if (o1 != null)
                     {
@@ -1526,12 +1526,12 @@ namespace Dalsalia.UI.WinForms4DXperience
                         }
                     }
 
-                    if (o02 != null)
+                    if (o2 != null)
                     {
-                        if (RuntimeHelper.ObjectIsHaveProperty(o02, "InnerOrder"))
+                        if (RuntimeHelper.ObjectIsHaveProperty(o2, "InnerOrder"))
                         {
-                            int i = System.Convert.ToInt32(RuntimeHelper.ObjectGetPropertyValue(o02, "InnerOrder"));
-                            RuntimeHelper.ObjectSetPropertyValue(o02, "InnerOrder", i - 1);
+                            int i = System.Convert.ToInt32(RuntimeHelper.ObjectGetPropertyValue(o2, "InnerOrder"));
+                            RuntimeHelper.ObjectSetPropertyValue(o2, "InnerOrder", i - 1);
                         }
                     }
                 }
@@ -1564,7 +1564,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                     // index FocusedRowHandle - 1 holds the one that moved up, so their InnerOrder
                     // values are shifted by one in opposite directions.
                     object o1 = DataSourceAsArrayList[view.FocusedRowHandle];
-                    object o02 = DataSourceAsArrayList[view.FocusedRowHandle - 1];
+                    object o2 = DataSourceAsArrayList[view.FocusedRowHandle - 1];
                     if (o1 != null)
                     {
                         if (RuntimeHelper.ObjectIsHaveProperty(o1, "InnerOrder"))
@@ -1574,12 +1574,12 @@ namespace Dalsalia.UI.WinForms4DXperience
                         }
                     }
 
-                    if (o02 != null)
+                    if (o2 != null)
                     {
-                        if (RuntimeHelper.ObjectIsHaveProperty(o02, "InnerOrder"))
+                        if (RuntimeHelper.ObjectIsHaveProperty(o2, "InnerOrder"))
                         {
-                            int i = System.Convert.ToInt32(RuntimeHelper.ObjectGetPropertyValue(o02, "InnerOrder"));
-                            RuntimeHelper.ObjectSetPropertyValue(o02, "InnerOrder", i + 1);
+                            int i = System.Convert.ToInt32(RuntimeHelper.ObjectGetPropertyValue(o2, "InnerOrder"));
+                            RuntimeHelper.ObjectSetPropertyValue(o2, "InnerOrder", i + 1);
                         }
                     }
                 }
