@@ -231,12 +231,12 @@ namespace Dalsalia.UI.WinForms4DXperience
             {
                 try
                 {
-                    Object obj = this.gridView1.GetFocusedRowCellValue("Proceed");
-                    if (obj == null)
+                    Object cellValue = this.gridView1.GetFocusedRowCellValue("Proceed");
+                    if (cellValue == null)
                     {
                         return String.Empty;
                     }
-                    return obj.ToString();
+                    return cellValue.ToString();
                 }
                 catch
                 {
