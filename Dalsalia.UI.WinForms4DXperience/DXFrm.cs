@@ -201,15 +201,15 @@ namespace Dalsalia.UI.WinForms4DXperience
                 // "_Y", "_Width" and "_Height". All windows of one type therefore share a single
                 // record.
                 Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPre);
-                string fo = this.GetType().ToString();
+                string formTypeString = this.GetType().ToString();
                 if (rk != null)
                 {
                     int x = this.Location.X;
                     int y = this.Location.Y;
                     // When no value is stored, the current value is the default, so the first run
                     // keeps the designer position.
-                    object Xo = rk.GetValue(String.Format("{0}_{1}", fo, "X"), this.Location.X);
-                    object Yo = rk.GetValue(String.Format("{0}_{1}", fo, "Y"), this.Location.Y);
+                    object Xo = rk.GetValue(String.Format("{0}_{1}", formTypeString, "X"), this.Location.X);
+                    object Yo = rk.GetValue(String.Format("{0}_{1}", formTypeString, "Y"), this.Location.Y);
                     int.TryParse(Xo.ToString(), out x);
                     int.TryParse(Yo.ToString(), out y);
                     // Negative coordinates, such as a window last left on a monitor to the left,
@@ -222,8 +222,8 @@ namespace Dalsalia.UI.WinForms4DXperience
 
                     int width = this.Width;
                     int height = this.Height;
-                    object Widtho = rk.GetValue(String.Format("{0}_{1}", fo, "Width"), this.Width);
-                    object Heighto = rk.GetValue(String.Format("{0}_{1}", fo, "Height"), this.Height);
+                    object Widtho = rk.GetValue(String.Format("{0}_{1}", formTypeString, "Width"), this.Width);
+                    object Heighto = rk.GetValue(String.Format("{0}_{1}", formTypeString, "Height"), this.Height);
                     int.TryParse(Widtho.ToString(), out width);
                     int.TryParse(Heighto.ToString(), out height);
                     // The stored size is applied with no range check. A value that fails to parse
@@ -323,15 +323,15 @@ namespace Dalsalia.UI.WinForms4DXperience
             {
                 return;
             }
-            string fo = this.GetType().ToString();
+            string formTypeString = this.GetType().ToString();
             Microsoft.Win32.RegistryKey rk = null;
             try
             {
                 rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPre);
                 if (rk != null)
                 {
-                    rk.SetValue(String.Format("{0}_{1}", fo, "X"), this.Location.X);
-                    rk.SetValue(String.Format("{0}_{1}", fo, "Y"), this.Location.Y);
+                    rk.SetValue(String.Format("{0}_{1}", formTypeString, "X"), this.Location.X);
+                    rk.SetValue(String.Format("{0}_{1}", formTypeString, "Y"), this.Location.Y);
 
                 }
             }
@@ -358,14 +358,14 @@ namespace Dalsalia.UI.WinForms4DXperience
                 return;
             }
 
-            string fo = this.GetType().ToString();
+            string formTypeString = this.GetType().ToString();
             try
             {
                 Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPre);
                 if (rk != null)
                 {
-                    rk.SetValue(String.Format("{0}_{1}", fo, "Width"), this.Width);
-                    rk.SetValue(String.Format("{0}_{1}", fo, "Height"), this.Height);
+                    rk.SetValue(String.Format("{0}_{1}", formTypeString, "Width"), this.Width);
+                    rk.SetValue(String.Format("{0}_{1}", formTypeString, "Height"), this.Height);
 
                     rk.Close();
                 }
@@ -421,17 +421,17 @@ namespace Dalsalia.UI.WinForms4DXperience
         public override bool ValidateChildren()
         {
             this.mIsFormTotalValidating = true;
-            bool b = base.ValidateChildren();
+            bool valid = base.ValidateChildren();
             this.mIsFormTotalValidating = false;
-            return b;
+            return valid;
         }
 
         public override bool ValidateChildren(ValidationConstraints validationConstraints)
         {
             this.mIsFormTotalValidating = true;
-            bool b = base.ValidateChildren(validationConstraints);
+            bool valid = base.ValidateChildren(validationConstraints);
             this.mIsFormTotalValidating = false;
-            return b;
+            return valid;
         }
 
         //---------------------------
@@ -484,11 +484,11 @@ namespace Dalsalia.UI.WinForms4DXperience
                 while (true)
                 {
                     bool removed = false;
-                    foreach (DXFrm tmp in mFrms)
+                    foreach (DXFrm frm in mFrms)
                     {
-                        if (tmp.IsDisposed == true)
+                        if (frm.IsDisposed == true)
                         {
-                            DXFrm.mFrms.Remove(tmp);
+                            DXFrm.mFrms.Remove(frm);
                             removed = true;
                             break;
                         }
@@ -498,30 +498,30 @@ namespace Dalsalia.UI.WinForms4DXperience
                         break;
                     }
                 }
-                foreach (DXFrm tmp in mFrms)
+                foreach (DXFrm frm in mFrms)
                 {
-                    if (tmp.IsDisposed == false && tmp.GetType().ToString() == formTypeString)
+                    if (frm.IsDisposed == false && frm.GetType().ToString() == formTypeString)
                     {
                         switch (idKeyIndex)
                         {
                             case 1:
                                 // Matching is exact and ordinal, and the first registered window
                                 // that matches wins.
-                                if (tmp.IdKey1.Equals(idKeyString))
+                                if (frm.IdKey1.Equals(idKeyString))
                                 {
-                                    return tmp;
+                                    return frm;
                                 }
                                 break;
                             case 2:
-                                if (tmp.IdKey2.Equals(idKeyString))
+                                if (frm.IdKey2.Equals(idKeyString))
                                 {
-                                    return tmp;
+                                    return frm;
                                 }
                                 break;
                             case 3:
-                                if (tmp.IdKey3.Equals(idKeyString))
+                                if (frm.IdKey3.Equals(idKeyString))
                                 {
-                                    return tmp;
+                                    return frm;
                                 }
                                 break;
                         }
