@@ -676,7 +676,6 @@ namespace Dalsalia.UI.WinForms4DXperience
                 if (Math.Abs(this.Width - maxWidth) > 1)
                 {
                     SuspendLayout();
-                    int d = (this.Width - maxWidth) / 2;
                     this.Width = maxWidth;
                     ResumeLayout();
                 }
