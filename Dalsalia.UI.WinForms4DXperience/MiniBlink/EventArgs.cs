@@ -488,16 +488,16 @@ namespace Dalsalia.UI.WinForms4DXperience.MiniBlink
                     // Fixed offsets 0, 4, 8 … 28 step by 4 bytes per field, so this layout matches
                     // only when pointers are 4 bytes, that is, in a 32-bit process.
                     info.isHolded = Marshal.ReadInt32(this.m_info.willSendRequestInfo) != 0;
-                    IntPtr tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 4);
-                    info.url = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
-                    tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 8);
-                    info.newUrl = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
+                    IntPtr stringHandle = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 4);
+                    info.url = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(stringHandle));
+                    stringHandle = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 8);
+                    info.newUrl = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(stringHandle));
                     info.resourceType = (wkeResourceType)Marshal.ReadInt32(this.m_info.willSendRequestInfo, 12);
                     info.httpResponseCode = Marshal.ReadInt32(this.m_info.willSendRequestInfo, 16);
-                    tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 20);
-                    info.method = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
-                    tmpPtr = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 24);
-                    info.referrer = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(tmpPtr));
+                    stringHandle = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 20);
+                    info.method = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(stringHandle));
+                    stringHandle = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 24);
+                    info.referrer = MB_Common.UnicodePtrToStr(MBApi.wkeGetStringW(stringHandle));
                     info.headers = Marshal.ReadIntPtr(this.m_info.willSendRequestInfo, 28);
                 }
                 return info;
