@@ -3,7 +3,7 @@ using System.Drawing;
 namespace Dalsalia.UI.WinForms4DXperience
 {
     /// <summary>
-    /// 控件使用的图像（空白占位图，每次读取返回新图像）
+    /// 控件使用的图像（空白图像，每次读取返回新图像）
     /// </summary>
     public static class Imgs
     {

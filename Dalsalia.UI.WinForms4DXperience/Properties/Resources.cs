@@ -3,7 +3,7 @@ using System.Drawing;
 namespace Dalsalia.UI.WinForms4DXperience.Properties
 {
     /// <summary>
-    /// 程序集资源（空白占位图，每次读取返回新图像）
+    /// 程序集资源（空白图像，每次读取返回新图像）
     /// </summary>
     internal class Resources
     {
