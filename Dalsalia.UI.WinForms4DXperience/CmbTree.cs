@@ -156,7 +156,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
 			if (DXUIStyle.DrarorelRunTime) {
 				this.StyleController = DXHelper.DefaultStyleControler;
 
-				this.Popup += new EventHandler(this.mEdit_Popup);
+				this.Popup += new EventHandler(this.DXCmbTree_Popup);
 
 				mContainerControl = new PopupContainerControl();
 				// Width is matched again in OnResize, so the popup keeps tracking the editor's
@@ -173,7 +173,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
 			this.TabStop = !this.Properties.ReadOnly;
 		}
 
-		private void mEdit_Popup(object sender, EventArgs e) {
+		private void DXCmbTree_Popup(object sender, EventArgs e) {
 			if (mContainerControl == null) {
 				return;
 			}
