@@ -91,7 +91,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
                 // Hides the text box, so the value can only be chosen from the list.
                 this.Properties.TextEditStyle = TextEditStyles.HideTextEditor;
 
-                this.SelectedIndexChanged += new System.EventHandler(this.mEdit_SelectedIndexChanged);
+                this.SelectedIndexChanged += new System.EventHandler(this.DXComboBoxEdit_SelectedIndexChanged);
                 this.PropertiesChanged += DXComboBoxEdit_PropertiesChanged;
             }
         }
@@ -100,7 +100,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
             this.TabStop = !this.Properties.ReadOnly;
         }
 
-        private void mEdit_SelectedIndexChanged(object sender, System.EventArgs e) {
+        private void DXComboBoxEdit_SelectedIndexChanged(object sender, System.EventArgs e) {
             if(this.mIsSystemIniting == false) {
                 if(this.OnSelectedItemChanged != null) {
                     // Forwards the original sender and arguments as they are.
