@@ -40,7 +40,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
                 this.PropertiesChanged += DXDateEdit_PropertiesChanged;
             }
             // Hooked in every mode, so the minimum width also applies in the designer.
-            this.SizeChanged += new System.EventHandler(this.DXTextEdit4DateTime_SizeChanged);
+            this.SizeChanged += new System.EventHandler(this.DXDateEdit_SizeChanged);
         }
 
         void DXDateEdit_PropertiesChanged(object sender, EventArgs e) {
@@ -48,7 +48,7 @@ namespace Dalsalia.UI.WinForms4DXperience {
         }
 
 
-        private void DXTextEdit4DateTime_SizeChanged(object sender, System.EventArgs e) {
+        private void DXDateEdit_SizeChanged(object sender, System.EventArgs e) {
             // Keeps the width at 90 or more; setting a smaller width raises SizeChanged again, and
             // the second pass leaves 90 as it is.
             if(this.Width < 90) {
