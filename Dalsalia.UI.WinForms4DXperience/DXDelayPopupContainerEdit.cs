@@ -112,7 +112,7 @@ namespace Dalsalia.UI.WinForms4DXperience
         {
             if (!this.isHasCtrlKey)
             {
-                Boolean exp_hasDeleteBtn = false;
+                Boolean hasDeleteBtn = false;
                 if (this.Properties.Buttons.Count > 0)
                 {
                     foreach (EditorButton btn in this.Properties.Buttons)
@@ -121,7 +121,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                             btn.Tag.ToString() == "Delete" &&
                             btn.Visible)
                         {
-                            exp_hasDeleteBtn = true;
+                            hasDeleteBtn = true;
                             break;
                         }
                     }
@@ -130,7 +130,7 @@ namespace Dalsalia.UI.WinForms4DXperience
                 // exists, raises TextChanged at once and moves focus to the DXDgvViewer in the
                 // popup.
                 if ((e.KeyChar == '\r' && 
-                    this.Text.Trim() != string.Empty)||exp_hasDeleteBtn)
+                    this.Text.Trim() != string.Empty)||hasDeleteBtn)
                 {
                     this.DelayTimer.Enabled = false;
                     this.TimerElapsed = true;
