@@ -89,8 +89,8 @@ namespace Dalsalia.UI.WinForms4DXperience {
 			objOFD.Multiselect = mIsMultiSelect;
 			objOFD.Filter = mFileFilter;
 			objOFD.AutoUpgradeEnabled = false;
-			objOFD.FileOk += new System.ComponentModel.CancelEventHandler(this.f_FileOk);
-			objOFD.Disposed += new System.EventHandler(this.f_Disposed);
+			objOFD.FileOk += new System.ComponentModel.CancelEventHandler(this.objOFD_FileOk);
+			objOFD.Disposed += new System.EventHandler(this.objOFD_Disposed);
 			// The dialog result is ignored; EditValue changes only through FileOk, so Cancel
 			// leaves the text as it was.
 			objOFD.ShowDialog();
@@ -98,9 +98,9 @@ namespace Dalsalia.UI.WinForms4DXperience {
 			this.Focus();
 		}
 
-		private void f_FileOk(object sender, CancelEventArgs e) {
-			OpenFileDialog o = sender as OpenFileDialog;
-			if (o == null) {
+		private void objOFD_FileOk(object sender, CancelEventArgs e) {
+			OpenFileDialog objOFD = sender as OpenFileDialog;
+			if (objOFD == null) {
 				e.Cancel = true;
 				return;
 			}
@@ -109,19 +109,19 @@ namespace Dalsalia.UI.WinForms4DXperience {
 			// "a.txt;b.txt".
 			if (mIsMultiSelect) {
 				System.Text.StringBuilder strbPath = new System.Text.StringBuilder();
-				for (int i = 0; i < o.FileNames.Length; i++) {
+				for (int i = 0; i < objOFD.FileNames.Length; i++) {
 					if (strbPath.Length > 0) {
 						strbPath.Append(";");
 					}
-					strbPath.Append(o.FileNames[i]);
+					strbPath.Append(objOFD.FileNames[i]);
 				}
 				this.EditValue = strbPath.ToString();
 			} else {
-				this.EditValue = o.FileName;
+				this.EditValue = objOFD.FileName;
 			}
 		}
 
-		private void f_Disposed(object sender, System.EventArgs e) {
+		private void objOFD_Disposed(object sender, System.EventArgs e) {
 		}
 
 		#endregion //Behavoire
