@@ -21,15 +21,14 @@ namespace Dalsalia.UI.WinForms4DXperience
 
         public static void DrawGradualRectangle(Graphics graphics, Rectangle rectangle, Color fromColor, Color toColor, LinearGradientMode gradientMode)
         {
-            // Despite its name, this path is a plain rectangle with no rounded corners.
-            var roundCornerRectangle = new GraphicsPath();
-            roundCornerRectangle.AddRectangle(rectangle);
+            var rectanglePath = new GraphicsPath();
+            rectanglePath.AddRectangle(rectangle);
 
             using (var linearGradientBrush = new LinearGradientBrush(rectangle, fromColor, toColor, gradientMode))
             {
-                graphics.FillPath(linearGradientBrush, roundCornerRectangle);
+                graphics.FillPath(linearGradientBrush, rectanglePath);
             }
-            roundCornerRectangle.Dispose();
+            rectanglePath.Dispose();
         }
 
         public static GraphicsPath GetRoundCornerRectangle(Rectangle rectangle)
