@@ -140,8 +140,7 @@ namespace Dalsalia.Data
 				}
 
 				mCachedValues = new System.Collections.Generic.Dictionary<PropertyInfo, object>();
-				Type type = this.GetType();
-				foreach (PropertyInfo p in type.GetProperties())
+				foreach (PropertyInfo p in this.GetType().GetProperties())
 				{
 					if (p.CanWrite && System.Attribute.GetCustomAttribute(p, typeof(ModelPropertyDataAttribute)) is ModelPropertyDataAttribute)
 					{
@@ -614,8 +613,8 @@ namespace Dalsalia.Data
 							if (maxValueLength > 0 && sValue.Length > maxValueLength)
 							{
 								//指定了截取长度。
-								int num = sValue.Length - maxValueLength;
-								sValue = string.Format("{0}<更多...（省略{1}字）>", sValue.Substring(0, maxValueLength), num);
+								int omittedLength = sValue.Length - maxValueLength;
+								sValue = string.Format("{0}<更多...（省略{1}字）>", sValue.Substring(0, maxValueLength), omittedLength);
 							}
 
 							sb.AppendLine(string.Format("【{0}】={1}", PropertyCommonA.ChinaName, sValue));
