@@ -109,17 +109,17 @@ namespace Dalsalia.Data.Buffers {
                 // other subtype falls through with isOk false and is rejected.
                 var isOk = false;
                 if (cfg is ModelBufferConfig4Hashtable) {
-                    var c = cfg as ModelBufferConfig4Hashtable;
-                    if (c == null) {
+                    var hashtableCfg = cfg as ModelBufferConfig4Hashtable;
+                    if (hashtableCfg == null) {
                         return new Result(ErrorType.FrameworkError, "缓存注册", "缓存注册时传入的配置对象有误。");
                     }
-                    if (mBuffers4Hashtable.ContainsKey(c.ModelFullName)) {
+                    if (mBuffers4Hashtable.ContainsKey(hashtableCfg.ModelFullName)) {
                         return new Result(ErrorType.FrameworkError, "缓存注册",
                                 "已经存在目标对象的HashtableSimple缓存列表：" + cfg.ModelFullName);
                     }
                     // KeyPropertyName is required because LoadBuffers indexes every loaded object
                     // by that property's value.
-                    if (string.IsNullOrEmpty(c.KeyPropertyName)) {
+                    if (string.IsNullOrEmpty(hashtableCfg.KeyPropertyName)) {
                         return new Result(ErrorType.FrameworkError, "缓存注册",
                                 "的HashtableSimple缓存列表要求必须指定Property4HashKey的值：" + cfg.ModelFullName);
                     }
@@ -259,15 +259,15 @@ namespace Dalsalia.Data.Buffers {
                     }
                     //构建Hashtable类型缓存
                     var hash = new Hashtable();
-                    foreach (var obj2 in lst) {
+                    foreach (var model in lst) {
                         // Objects whose key property is null are left out of the hashtable, yet
                         // they still appear in the "all" list when SQL_OC is set.
-                        var key = RuntimeHelper.ObjectGetPropertyValue(obj2, cfg.KeyPropertyName);
+                        var key = RuntimeHelper.ObjectGetPropertyValue(model, cfg.KeyPropertyName);
                         if (key != null) {
                             // On a duplicate key the first object wins; later ones are only
                             // logged, and a failure while logging is swallowed so loading goes on.
                             if (!hash.ContainsKey(key)) {
-                                hash.Add(key, obj2);
+                                hash.Add(key, model);
                             }
                             else {
                                 try {
