@@ -346,16 +346,16 @@ namespace Dalsalia.Net.WS
                                         {
                                             foreach (String k in mDic4MsgNeedReSend.Keys)
                                             {
-                                                ResendMsg msg = mDic4MsgNeedReSend[k];
-                                                if (msg != null)
+                                                ResendMsg reSendMsg = mDic4MsgNeedReSend[k];
+                                                if (reSendMsg != null)
                                                 {
                                                     Boolean isCleared = false;
 
-                                                    msg.ResendCount++;
+                                                    reSendMsg.ResendCount++;
                                                     // isReSend is true, so a failed resend is not added
                                                     // to the cache again from inside mSendMessageSync.
                                                     // Whether it stays is decided just below.
-                                                    if (mSendMessageSync(msg.Msg, true))
+                                                    if (mSendMessageSync(reSendMsg.Msg, true))
                                                     {
                                                         isCleared = true;
                                                     }
@@ -363,22 +363,22 @@ namespace Dalsalia.Net.WS
                                                     {
                                                         // Exactly-once messages get a single resend attempt
                                                         // and are dropped if it fails.
-                                                        if (msg.Msg.QosLevel == QOSLevel.QOS_LEVEL_EXACTLY_ONCE)
+                                                        if (reSendMsg.Msg.QosLevel == QOSLevel.QOS_LEVEL_EXACTLY_ONCE)
                                                         {
                                                             isCleared = true;
                                                         }
-                                                        else if (msg.Msg.QosLevel == QOSLevel.QOS_LEVEL_AT_LEAST_ONCE && mClientConfig.MaxCount4ReSend > 0 && msg.ResendCount > mClientConfig.MaxCount4ReSend)
+                                                        else if (reSendMsg.Msg.QosLevel == QOSLevel.QOS_LEVEL_AT_LEAST_ONCE && mClientConfig.MaxCount4ReSend > 0 && reSendMsg.ResendCount > mClientConfig.MaxCount4ReSend)
                                                         {
                                                             isCleared = true;
                                                         }
                                                         else
                                                         {
-                                                            mDic4MsgNeedReSend[msg.Msg.MsgId] = msg;
+                                                            mDic4MsgNeedReSend[reSendMsg.Msg.MsgId] = reSendMsg;
                                                         }
                                                     }
                                                     if (isCleared)
                                                     {
-                                                        mDic4MsgNeedReSend.Remove(msg.Msg.MsgId);
+                                                        mDic4MsgNeedReSend.Remove(reSendMsg.Msg.MsgId);
                                                     }
                                                     break;
                                                 }
