@@ -410,7 +410,7 @@ namespace Dalsalia.Net.WS
                 {
                     // The tick sleep sits in finally so that an exception in any section cannot
                     // turn the loop into a busy spin.
-                    Thread.CurrentThread.Join((Int32)this.mClientConfig.IntervalMilSeconds);
+                    Thread.CurrentThread.Join(this.mClientConfig.IntervalMilSeconds);
                 }
             }
             #endregion
@@ -614,7 +614,7 @@ namespace Dalsalia.Net.WS
             if (msg.MgsType != MsgType.MSG) { return; }
 
             //只对QOS!=0的消息加入缓存
-            if ((Int32)msg.QosLevel == 0) { return; }
+            if (msg.QosLevel == QOSLevel.QOS_LEVEL_AT_MOST_ONCE) { return; }
 
 
             lock (mDic4MsgSendedSyncRoot)
@@ -648,7 +648,7 @@ namespace Dalsalia.Net.WS
                 || reSendMsg.Msg.MgsType == MsgType.PING) { return; }
 
             //只对QOS!=0的消息加入缓存
-            if ((Int32)reSendMsg.Msg.QosLevel == 0) { return; }
+            if (reSendMsg.Msg.QosLevel == QOSLevel.QOS_LEVEL_AT_MOST_ONCE) { return; }
 
             //只对在一定范围内的消息加入缓存
             if (mClientConfig.MaxCount4ReSend > 0 && reSendMsg.ResendCount > mClientConfig.MaxCount4ReSend) { return; }
@@ -720,7 +720,7 @@ namespace Dalsalia.Net.WS
                             // A receipt goes back to the original sender for QoS 1 and above before
                             // the message is queued. It is sent even if no OnMsgArrival handler is
                             // attached.
-                            if ((Int32)msg.QosLevel != 0)
+                            if (msg.QosLevel != QOSLevel.QOS_LEVEL_AT_MOST_ONCE)
                             {
                                 //QOS>=1，发送回执(使用ClientMsg，生成回执)
                                 ClientMsg receivedClientMsg = JSON.Parse<ClientMsg>(content);
