@@ -151,7 +151,7 @@ namespace Dalsalia.Net.HttpAccess
 					request.ContentLength = 0;
 				}
 
-				DalsaliaRequestResult oldResult = new DalsaliaRequestResult();
+				DalsaliaRequestResult result = new DalsaliaRequestResult();
 
 				using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
 				{
@@ -167,29 +167,29 @@ namespace Dalsalia.Net.HttpAccess
 
 						if (bts != null)
 						{
-							oldResult.Data = System.Text.Encoding.UTF8.GetString(bts);
+							result.Data = System.Text.Encoding.UTF8.GetString(bts);
 							// NUL characters are removed after decoding, so Data never contains
 							// '\0'.
-							oldResult.Data = oldResult.Data.Replace("\0", "");
+							result.Data = result.Data.Replace("\0", "");
 						}
 					}
 
 					//返回标头中关联的状态代码
-					oldResult.StatusCode = response.StatusCode;
+					result.StatusCode = response.StatusCode;
 					//返回与上一个选项中
 					//无参数 ： 表示返回状态代码关联的描述
-					oldResult.StatusDescription = response.StatusDescription;
+					result.StatusDescription = response.StatusDescription;
 					//返回在接收的响应中找到的内容编码
-					oldResult.ResponseContentEncoding = response.ContentEncoding;
+					result.ResponseContentEncoding = response.ContentEncoding;
 					//返回在接收的响应中找到的内容类型
-					oldResult.ResponseContentType = response.ContentType;
+					result.ResponseContentType = response.ContentType;
 					//相应的头集合
-					oldResult.ResponseHeaders = response.Headers;
+					result.ResponseHeaders = response.Headers;
 				}
 
-				oldResult.IsCompleted = true;
+				result.IsCompleted = true;
 
-				return oldResult;
+				return result;
 			}
 			catch(ProtocolViolationException protocolEx)
 			{
@@ -466,7 +466,7 @@ namespace Dalsalia.Net.HttpAccess
 							}
 						}
 
-						DalsaliaRequestResult oldResult = new DalsaliaRequestResult
+						DalsaliaRequestResult result = new DalsaliaRequestResult
 						{
 							IsCompleted = true,
 							//返回标头中关联的状态代码
@@ -488,7 +488,7 @@ namespace Dalsalia.Net.HttpAccess
 
 						//调用回调方法，触发后续响应事件
 						isCalledBack = true;
-						aResult.BusiCallback(oldResult);
+						aResult.BusiCallback(result);
 					}
 				}
 				catch (System.NullReferenceException ex)
