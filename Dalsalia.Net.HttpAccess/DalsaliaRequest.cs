@@ -385,17 +385,17 @@ namespace Dalsalia.Net.HttpAccess
 			{
 				// The state here is always the AsyncResult4RequestStream built by RequestAsync;
 				// casting to any other type throws and lands in the outer catch.
-				AsyncBusiData aResult = ((AsyncResult4RequestStream)ar.AsyncState).AsyncState as AsyncBusiData;
+				AsyncBusiData busiData = ((AsyncResult4RequestStream)ar.AsyncState).AsyncState as AsyncBusiData;
 				try
 				{
 					// When there is no data, the request stream is ended and closed empty before
 					// BeginGetResponse is started.
-					if(!string.IsNullOrEmpty(aResult.RequestDatas))
+					if(!string.IsNullOrEmpty(busiData.RequestDatas))
 					{
 						//以UTF8的格式将待输出的数据转为byte
-						byte[] bts = Encoding.UTF8.GetBytes(aResult.RequestDatas);
+						byte[] bts = Encoding.UTF8.GetBytes(busiData.RequestDatas);
 						//获得请求流
-						using (Stream requestStream = aResult.Request.EndGetRequestStream(ar))
+						using (Stream requestStream = busiData.Request.EndGetRequestStream(ar))
 						{
 							//向请求流中写入数据
 							requestStream.Write(bts, 0, bts.Length);
@@ -403,23 +403,23 @@ namespace Dalsalia.Net.HttpAccess
 					}
 					else
 					{
-						aResult.Request.EndGetRequestStream(ar).Close();
+						busiData.Request.EndGetRequestStream(ar).Close();
 					}
 
 					//异步准备接收返回数据，并挂住返回数据接收完成后的 
-					aResult.Request.BeginGetResponse(AsyncRequestDataHandler, aResult);
+					busiData.Request.BeginGetResponse(AsyncRequestDataHandler, busiData);
 				}
 				catch(Exception ex)
 				{
-					if(aResult != null && aResult.BusiCallback != null)
+					if(busiData != null && busiData.BusiCallback != null)
 					{
-						aResult.BusiCallback(new DalsaliaRequestResult()
+						busiData.BusiCallback(new DalsaliaRequestResult()
 						{
 							IsCompleted = false,
 							Ex = ex,
 							ErrorType = DalsaliaRequestErrorType.Exception,
 							ErrorMsg = "未知异常。详细信息参考Ex",
-							BusiState = aResult.BusiState
+							BusiState = busiData.BusiState
 						});
 					}
 					else
@@ -443,11 +443,11 @@ namespace Dalsalia.Net.HttpAccess
 		{
 			try
 			{
-				AsyncBusiData aResult = ar.AsyncState as AsyncBusiData;
+				AsyncBusiData busiData = ar.AsyncState as AsyncBusiData;
 				bool isCalledBack = false;//回调方法只调用一次，其自身抛出的异常不再以失败结果重复回调
 				try
 				{
-					using (HttpWebResponse response = aResult.Request.EndGetResponse(ar) as HttpWebResponse)
+					using (HttpWebResponse response = busiData.Request.EndGetResponse(ar) as HttpWebResponse)
 					{
 						string responseContent = string.Empty;
 						if(response.ContentLength != 0)
@@ -483,36 +483,36 @@ namespace Dalsalia.Net.HttpAccess
 							//请求返回的内容
 							Data = responseContent,
 							//业务接口指针
-							BusiState = aResult.BusiState
+							BusiState = busiData.BusiState
 						};
 
 						//调用回调方法，触发后续响应事件
 						isCalledBack = true;
-						aResult.BusiCallback(result);
+						busiData.BusiCallback(result);
 					}
 				}
 				catch (System.NullReferenceException ex)
 				{
 					if (isCalledBack) return;
-					aResult.BusiCallback(new DalsaliaRequestResult
+					busiData.BusiCallback(new DalsaliaRequestResult
 					{
 						IsCompleted = false,
 						ErrorType = DalsaliaRequestErrorType.Exception,
 						ErrorMsg = "AsyncRequestDataHandler，触发了空指针异常",
 						Ex = ex,
-						BusiState = aResult.BusiState
+						BusiState = busiData.BusiState
 					});
 				}
 				catch(System.Exception ex)
 				{
 					if (isCalledBack) return;
-					aResult.BusiCallback(new DalsaliaRequestResult
+					busiData.BusiCallback(new DalsaliaRequestResult
 					{
 						IsCompleted = false,
 						ErrorType = DalsaliaRequestErrorType.Exception,
 						ErrorMsg = "AsyncRequestDataHandler，触发了未知异常",
 						Ex = ex,
-						BusiState = aResult.BusiState
+						BusiState = busiData.BusiState
 					});
 				}
 			}
