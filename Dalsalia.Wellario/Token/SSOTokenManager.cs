@@ -126,16 +126,16 @@ namespace Dalsalia.Wellario.Token
                         isSucceed = true;
 
                         string token = jo.Value<JObject>("data").Value<string>("access_token");
-                        int expires_at = jo.Value<JObject>("data").Value<int>("expires_in");
+                        int expires_in = jo.Value<JObject>("data").Value<int>("expires_in");
                         string refresh_token = jo.Value<JObject>("data").Value<string>("refresh_token");
 
                         this.mSSOToken = token;
-                        this.mToken_Expires = DateTime.Now.AddSeconds(expires_at);
+                        this.mToken_Expires = DateTime.Now.AddSeconds(expires_in);
                         this.mRefresh_Token = refresh_token;
 
                         if (this.OnSSOTokenUpdateSuccess != null)
                         {
-                            this.OnSSOTokenUpdateSuccess(token, expires_at, refresh_token);
+                            this.OnSSOTokenUpdateSuccess(token, expires_in, refresh_token);
                         }
                     }
                     else
@@ -201,16 +201,16 @@ namespace Dalsalia.Wellario.Token
                     if (jo.Value<int>("code") == 0)
                     {
                         string token = jo.Value<JObject>("data").Value<string>("access_token");
-                        int expires_at = jo.Value<JObject>("data").Value<int>("expires_in");
+                        int expires_in = jo.Value<JObject>("data").Value<int>("expires_in");
                         string refresh_token = jo.Value<JObject>("data").Value<string>("refresh_token");
 
                         this.mSSOToken = token;
-                        this.mToken_Expires = DateTime.Now.AddSeconds(expires_at);
+                        this.mToken_Expires = DateTime.Now.AddSeconds(expires_in);
                         this.mRefresh_Token = refresh_token;
 
                         if (this.OnSSOTokenUpdateSuccess != null)
                         {
-                            this.OnSSOTokenUpdateSuccess(token, expires_at, refresh_token);
+                            this.OnSSOTokenUpdateSuccess(token, expires_in, refresh_token);
                         }
                     }
                     else
