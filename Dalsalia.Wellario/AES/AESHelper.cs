@@ -110,7 +110,7 @@ namespace Dalsalia.Wellario.AES
 					return string.Empty;
 				}
 
-				Byte[] toEncryptArray = Convert.FromBase64String(data);
+				Byte[] toDecryptArray = Convert.FromBase64String(data);
 
 				Byte[] secretKey = new Byte[key.Length];
 				Array.Copy(Encoding.UTF8.GetBytes(key.PadRight(secretKey.Length)), secretKey, secretKey.Length);
@@ -123,7 +123,7 @@ namespace Dalsalia.Wellario.AES
 				{
 					using (CryptoStream cryptoStream = new CryptoStream(memoryStream, rDel.CreateDecryptor(secretKey, secretKeyIV), CryptoStreamMode.Write))
 					{
-						cryptoStream.Write(toEncryptArray, 0, toEncryptArray.Length);
+						cryptoStream.Write(toDecryptArray, 0, toDecryptArray.Length);
 						cryptoStream.FlushFinalBlock();
 						resultArray = memoryStream.ToArray();
 					}
