@@ -211,14 +211,14 @@ namespace Dalsalia.Wellario.Token
         {
             try
             {
-                string str = CreateParsString(dic);
+                string pars = CreateParsString(dic);
 
-                if (string.IsNullOrEmpty(str))
+                if (string.IsNullOrEmpty(pars))
                 {
                     return string.Empty;
                 }
 
-                return CryptographyHelper.GetMD5HashCode(str);
+                return CryptographyHelper.GetMD5HashCode(pars);
             }
             catch (Exception)
             {
@@ -234,20 +234,20 @@ namespace Dalsalia.Wellario.Token
         {
             try
             {
-                string str = CreateParsString(dic);
+                string pars = CreateParsString(dic);
 
-                if (string.IsNullOrEmpty(str))
+                if (string.IsNullOrEmpty(pars))
                 {
                     return string.Empty;
                 }
 
                 if (!string.IsNullOrEmpty(aesKey) && !string.IsNullOrEmpty(aesVector))
                 {
-                    return AESHelper.AESEncrypt(str, aesKey, aesVector);
+                    return AESHelper.AESEncrypt(pars, aesKey, aesVector);
                 }
                 else
                 {
-                    return AESHelper.AESEncrypt(str);
+                    return AESHelper.AESEncrypt(pars);
                 }
             }
             catch (Exception)
