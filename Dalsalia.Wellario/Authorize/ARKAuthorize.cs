@@ -322,12 +322,12 @@ namespace Dalsalia.Wellario.Authorize
                     outstream.Close();
                 }
 
-                HttpWebResponse http = req.GetResponse() as HttpWebResponse;               
+                HttpWebResponse httpResponse = req.GetResponse() as HttpWebResponse;               
                 string result = string.Empty;
-                if (http.ContentLength != 0)
+                if (httpResponse.ContentLength != 0)
                 {
                     byte[] bret = null;
-                    using (Stream stream = http.GetResponseStream())
+                    using (Stream stream = httpResponse.GetResponseStream())
                     {
                         MemoryStream bodyStream = new MemoryStream();//长度未知（如分块传输）时同样读至流末尾
                         stream.CopyTo(bodyStream);
@@ -342,10 +342,10 @@ namespace Dalsalia.Wellario.Authorize
                 }
                 else
                 {
-                    result = http.StatusCode.ToString() + "," + http.StatusDescription ;
+                    result = httpResponse.StatusCode.ToString() + "," + httpResponse.StatusDescription ;
                 }
 
-                if (http.Headers["YTIsEncrypt"] != null && http.Headers["YTIsEncrypt"] == "true")
+                if (httpResponse.Headers["YTIsEncrypt"] != null && httpResponse.Headers["YTIsEncrypt"] == "true")
                 {
                     return new Result(AESHelper.AESDecrypt(result));
                 }
