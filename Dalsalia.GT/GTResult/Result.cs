@@ -51,6 +51,6 @@ namespace Dalsalia.GTResult
     {
         /// <summary>成功（无数据）
         /// </summary>
-        public static readonly Result Succeed = new Result((object)null);
+        public static readonly Result Succeed = new Result(null);
     }
 }
